@@ -18,7 +18,9 @@ namespace ContactAngleMeter
         RemoveDropPoint,
         RemoveLinePoint,
         MovingDropPoint,
-        MovingLinePoint
+        MovingLinePoint,
+        ChangingLine,
+        ResizeMove
 
     }
 

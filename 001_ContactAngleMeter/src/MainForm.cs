@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 using Emgu.CV;
 
-using Renvadex.Capture;
+using Renvadex.CaptureLib;
 
 using ContactAngleMeter.Data;
 using ContactAngleMeter.UI;

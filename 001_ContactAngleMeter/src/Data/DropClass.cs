@@ -4,9 +4,7 @@ namespace ContactAngleMeter.Data
     using System.Drawing;
     using NLog;
 
-    using ContactAngleMeter.Systems.Serialize;
     using ContactAngleMeter.UI;
-    using ContactAngleMeter.Exceptions;
     using System.ComponentModel;
 
     /// <summary>

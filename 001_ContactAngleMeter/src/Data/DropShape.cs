@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using ContactAngleMeter;
 using ContactAngleMeter.Data;
-using Renvadex.Capture.ImageProcess;
 
 namespace ContactAngleMeter.Data
 {
