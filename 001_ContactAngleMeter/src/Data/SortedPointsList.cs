@@ -433,6 +433,14 @@ namespace ContactAngleMeter.Data
             }
         }
 
+        /// <summary>
+        /// Enumerates the points in list order, so callers can walk a side with foreach.
+        /// </summary>
+        public IEnumerator<MyPoint> GetEnumerator()
+        {
+            return Points.GetEnumerator();
+        }
+
         public int Count
         {
             get { return Points.Count; }
