@@ -476,7 +476,7 @@ namespace ContactAngleMeter
                             temp = "Taken  +" + temp;
                         }
                         else {
-                            temp = DateTime.Now.ToString(UtilityClass.DatePatt);
+                            temp = DateTime.Now.ToString(ContactAngleMeter.Data.UtilityClass.DatePatt);
                             // If the dialog is cancelled or the save fails, fileName stays
                             // "Renvadex.bmp" and the description is the bare time text. The image
                             // still opens in a drop window.

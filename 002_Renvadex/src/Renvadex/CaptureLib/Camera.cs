@@ -225,11 +225,11 @@ namespace Renvadex.CaptureLib
 
             if (_cameraControl != null)
             {
-                Marshal.ReleaseComObject(_cameraControl); _cameraControl = null;
+                _cameraControl = null; // same COM object as _cameraDevice, released below
             }
             if (_videoControl != null)
             {
-                Marshal.ReleaseComObject(_videoControl); _videoControl = null;
+                _videoControl = null;
             }
             if (_cameraVideoControl != null)
             {
@@ -806,11 +806,11 @@ namespace Renvadex.CaptureLib
                             // Copying into a new Bitmap keeps the image usable after pDib is freed
                             // in the finally block. The first Bitmap only wraps the unmanaged
                             // buffer.
+                            frame.RotateFlip(RotateFlipType.Rotate180FlipX); // flipped before the copy: libgdiplus skips flips of copies
                             bm = new Bitmap(frame);
                         }
                         // DIB rows are stored bottom-up. A 180-degree turn plus a horizontal flip
                         // is the same as a vertical flip, which puts the image upright.
-                        bm.RotateFlip(RotateFlipType.Rotate180FlipX);
                         // The caller of GetCurrentImage allocates the memory.
                         // In accordance with the method's documentation we need to free it.
                     }

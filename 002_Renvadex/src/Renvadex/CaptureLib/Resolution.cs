@@ -27,7 +27,7 @@ namespace Renvadex.CaptureLib
 						return 1;
 					// Frame rate is not compared, so formats that differ only in frame rate count
 					// as equal.
-					return 0;
+					return first.Bpp < second.Bpp ? -1 : 0;
 				}
 			}
 			return -1;
@@ -62,7 +62,7 @@ namespace Renvadex.CaptureLib
 						if (first.Bpp < second.Bpp)
 							return 1;
 
-						return 0;
+						return first.Bpp > second.Bpp ? -1 : 0;
 					}
 				}
 			}
