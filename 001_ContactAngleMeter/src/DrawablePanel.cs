@@ -315,8 +315,7 @@ namespace ContactAngleMeter
         }
         protected override void Dispose(bool disposing)
         {
-            // Everything here is released only when components is non-null.
-            if (disposing && (components != null))
+            if (disposing)
             {
                 if (Drop != null)
                 {
@@ -342,7 +341,8 @@ namespace ContactAngleMeter
                     dropPen.Dispose();
                     dropPen = null;
                 }
-                components.Dispose();
+                if (components != null)
+                    components.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -275,10 +275,10 @@ namespace ContactAngleMeter
             get { return videoForm != null && videoForm.Visible; }
             set
             {
-                // A video form that was closed and disposed is rebuilt here. If construction
-                // throws, the method returns early and the menu and button check states keep their
-                // old values.
-                if (videoForm == null || videoForm.IsDisposed) {
+                // A video form that was closed and disposed is rebuilt here when it is to be shown.
+                // If construction throws, the error is shown and the method returns early, so the
+                // menu and button check states keep their old values.
+                if (value && (videoForm == null || videoForm.IsDisposed)) {
                     try {
                         videoForm = new VideoForm();
                         videoForm.StateChanged += new EventHandler<WindowStateEventArgs>(OnVideoFormHide);
@@ -289,7 +289,8 @@ namespace ContactAngleMeter
                         // hides it and unchecks both toggles. The outer call then applies the
                         // requested value.
                         VideoFormShown = false;
-                    } catch {
+                    } catch (Exception ex) {
+                        MessageBox.Show(this, "Cannot open the camera window: " + ex.Message, "Camera", MessageBoxButtons.OK);
                         value = false;
                         return;
                     }
@@ -330,7 +331,7 @@ namespace ContactAngleMeter
             get { return videotoimageForm != null && videotoimageForm.Visible; }
             set
             {
-                if (videotoimageForm == null || videotoimageForm.IsDisposed)
+                if (value && (videotoimageForm == null || videotoimageForm.IsDisposed))
                 {
                     try
                     {
@@ -781,10 +782,9 @@ namespace ContactAngleMeter
         private void Table_CellClick(object sender, DataGridViewCellEventArgs e)
         {
 
-            // The row index is used directly as an index into MdiChildren, so this relies on the
-            // child order matching the row order.
-            if (e.RowIndex >= 0 && e.RowIndex <= tableForm.NumberOfRows) {
-                MdiChildren[e.RowIndex].Focus();
+            // The table is bound to DropWindows, so row i shows DropWindows[i].
+            if (e.RowIndex >= 0 && e.RowIndex < tableForm.NumberOfRows) {
+                DropWindows[e.RowIndex].DropFormObject.Focus();
             }
         }
 
@@ -793,7 +793,7 @@ namespace ContactAngleMeter
         /// </summary>
         private void Table_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.RowIndex >= 0 && e.RowIndex <= tableForm.NumberOfRows) {
+            if (e.RowIndex >= 0 && e.RowIndex < tableForm.NumberOfRows) {
                 // The table is bound to DropWindows, so row i shows DropWindows[i].
                 PopupForm pf = new PopupForm(DropWindows[e.RowIndex]);
                 pf.Show();

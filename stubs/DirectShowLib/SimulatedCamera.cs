@@ -106,7 +106,7 @@ namespace DirectShowLib.Simulation
             { VideoProcAmpProperty.Gamma, new Setting(72, 500, 1, 100, 2) },
             { VideoProcAmpProperty.WhiteBalance, new Setting(2800, 6500, 10, 4600, 3) },
             { VideoProcAmpProperty.Gain, new Setting(0, 100, 1, 10, 2) },
-            { VideoProcAmpProperty.BacklightCompensation, new Setting(0, 2, 1, 1, 2) },
+            { VideoProcAmpProperty.BacklightCompensation, new Setting(0, 1, 1, 1, 2) },
         };
 
         private readonly Dictionary<CameraControlProperty, Setting> _camera = new Dictionary<CameraControlProperty, Setting>

@@ -168,6 +168,12 @@ namespace ContactAngleMeter.Tests
                 Assert.Equal(0, Table(main).Rows.Count);
                 Assert.False(Get<ToolStripMenuItem>(main, "closeAllToolStripMenuItem").Enabled);
 
+                // Switching to the player disposes the camera window and builds no hidden one.
+                Click(main, "showVideoWindow_Click");
+                Click(main, "showVideotoImageWindow_Click");
+                Assert.Null(Get<VideoForm>(main, "videoForm"));
+                Assert.True(main.VideoToImageFormShow);
+
                 bool shown = main.TableFormShown;
                 Click(main, "showHideTableMenuItem_Click");
                 Assert.Equal(!shown, main.TableFormShown);
@@ -186,6 +192,10 @@ namespace ContactAngleMeter.Tests
                 Assert.True(video.Visible);
                 StartCamera(video);
                 Assert.True(Get<ToolStripButton>(main, "captureButton").Enabled);
+                // With saving off, a box shows the camera's own auto mode and keeps a default at the maximum.
+                var boxes = Get<FlowLayoutPanel>(video, "propertiesPanel").Controls.OfType<ContactAngleMeter.UserControl.PropertyControlBox>().ToList();
+                Assert.True(boxes.Single(b => b.PropertyName == "Exposure").isChecked);
+                Assert.Equal(1, boxes.Single(b => b.PropertyName == "BacklightCompensation").DefaultValue);
                 Click(video, "timerStartButton_Click");
                 Pump(1100);
                 Click(main, "captureButton_Click");

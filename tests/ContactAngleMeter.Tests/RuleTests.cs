@@ -225,6 +225,23 @@ namespace ContactAngleMeter.Tests
             Assert.Equal(Rig.Pts(expected), points);
         }
 
+        [Fact]
+        public void TrimAndReduceKeepTheAnglesInStepForLaterAdds()
+        {
+            var trimmed = new SortedPointsList(Rig.Surface(), Position.Left);
+            Rig.Pts(new[] { 20, 90, 50, 50, 90, 20 }).ForEach(trimmed.Add);
+            trimmed.Trim(new MyLine(new MyPoint(0, 60), new MyPoint(200, 60)));
+            trimmed.Add(new MyPoint(90, 20));
+            trimmed.Add(new MyPoint(50, 50));
+            Assert.Equal(Rig.Pts(new[] { 20, 90, 50, 50, 90, 20 }), (List<MyPoint>)trimmed);
+
+            var reduced = new SortedPointsList(Rig.Surface(), Position.Left);
+            Rig.Pts(new[] { 10, 95, 20, 90, 30, 85, 40, 80, 50, 75 }).ForEach(reduced.Add);
+            reduced.Reduce();
+            reduced.Add(new MyPoint(30, 60));
+            Assert.Equal(Rig.Pts(new[] { 10, 95, 50, 75, 30, 60 }), (List<MyPoint>)reduced);
+        }
+
         [Theory]
         [InlineData(Position.Left, 50, 50, 1)]
         [InlineData(Position.Left, 100, 50, 1)]
@@ -508,6 +525,17 @@ namespace ContactAngleMeter.Tests
                 Assert.Equal(text, ClickFindTangent(form));
                 Assert.Equal(63.43, double.Parse(form.LeftContactAngle), 9);
             }
+        }
+
+        [Fact]
+        public void DropFormWithoutListenersTakesEditsAndCloses()
+        {
+            var form = new DropForm(Rig.Picture(220, g => { }));
+            form.Show();
+            Assert.Equal("Find Angle", ClickFindTangent(form));
+            form.Close();
+            Assert.True(form.IsDisposed);
+            Assert.Null(form.DropDetails.WorkingDropShape);
         }
 
         [Theory]

@@ -30,8 +30,8 @@ namespace ContactAngleMeter.Data
         #region IDisposable Members
 
         /// <summary>
-        /// Clearing storage frees the memory behind AllContours, so contours must not be used after
-        /// Dispose.
+        /// Disposing storage frees the memory behind AllContours, so contours must not be used
+        /// after Dispose.
         /// </summary>
         public void Dispose()
         {
@@ -41,7 +41,7 @@ namespace ContactAngleMeter.Data
             }
             if (storage != null)
             {
-                storage.Clear();
+                storage.Dispose();
                 storage = null;
             }
             if (DropImage != null)
@@ -66,6 +66,7 @@ namespace ContactAngleMeter.Data
         public System.Collections.Generic.List<Rectangle> ExcludedRegionList;
         // Below variable are used in auto detection mode.
         private Emgu.CV.MemStorage storage;
+        private Emgu.CV.MemStorage contourStorage;
         public Emgu.CV.Contour<System.Drawing.Point> AllContours;
         private Emgu.CV.Contour<System.Drawing.Point> _currentContour;
 
@@ -151,33 +152,32 @@ namespace ContactAngleMeter.Data
             // Find the maximum perimeter and area contour. The DropShape is in general above the axis line (line separating surface and drop)
             double minLength = double.MaxValue;
             // Next moves the cursor as a side effect, so the loop visits every outer contour once
-            // and stops when HNext runs out. Area and perimeter are only compared for a contour
-            // that is closer to the surface line than every one before it.
+            // and stops when HNext runs out. The nearest, largest-area and longest contours are
+            // each found over all contours.
             do
             {
                 double tempLength = 0;
                 foreach (MyPoint p in SurfaceLine.Line)
                 {
-                    // The distances to each surface-line point are summed before Abs, so signed
-                    // values can cancel. The contour with the smallest result counts as the one
-                    // lying nearest the baseline.
-                    tempLength = tempLength + CurrentContour.Distance((Point)p);
+                    // The unsigned distances to each surface-line point are summed. The contour
+                    // with the smallest sum counts as the one lying nearest the baseline.
+                    tempLength = tempLength + Math.Abs(CurrentContour.Distance((Point)p));
                 }
                 tempLength = Math.Abs(tempLength);
                 if (tempLength < minLength)
                 {
                     minLength = tempLength;
                     min_contour = CurrentContour;
-                    if (maxA < CurrentContour.Area)
-                    {
-                        maxA = CurrentContour.Area;
-                        max_contour = CurrentContour;
-                    }
-                    if (maxP < CurrentContour.Perimeter)
-                    {
-                        maxP = CurrentContour.Perimeter;
-                        jump_contour = CurrentContour;
-                    }
+                }
+                if (maxA < CurrentContour.Area)
+                {
+                    maxA = CurrentContour.Area;
+                    max_contour = CurrentContour;
+                }
+                if (maxP < CurrentContour.Perimeter)
+                {
+                    maxP = CurrentContour.Perimeter;
+                    jump_contour = CurrentContour;
                 }
             }
             while (Next != null);
@@ -301,9 +301,12 @@ namespace ContactAngleMeter.Data
         private void ProcessDrop()
         {
             // With RETR_EXTERNAL only outer contours are returned. Their memory comes from a child
-            // of storage, so they stay usable until storage is cleared in Dispose.
+            // of storage, which is disposed when the next search replaces these contours.
+            if (contourStorage != null)
+                contourStorage.Dispose();
+            contourStorage = this.storage.CreateChildMemStorage();
             AllContours = DropImage.ProcessedImage.FindContours(Emgu.CV.CvEnum.CHAIN_APPROX_METHOD.CV_CHAIN_APPROX_SIMPLE,
-                Emgu.CV.CvEnum.RETR_TYPE.CV_RETR_EXTERNAL, this.storage.CreateChildMemStorage());
+                Emgu.CV.CvEnum.RETR_TYPE.CV_RETR_EXTERNAL, contourStorage);
         }
 
 

@@ -115,8 +115,9 @@ namespace ContactAngleMeter.Data
                 screenshotShown = false;
             }
 
-            // Every call makes a new thumbnail at the current size; the previous one is not
-            // disposed here.
+            // Every call makes a new thumbnail at the current size and disposes the previous one.
+            if (_thumb != null)
+                _thumb.Dispose();
             _thumb = _outImg.GetThumbnailImage(tWidth, tHeight, null, IntPtr.Zero);
         }
         public string LeftContactAngle

@@ -37,8 +37,7 @@ namespace ContactAngleMeter.Data
         public DropShape(MyLine sl)
         {
             this.SurfaceLine = sl;
-            // Subscribes to the surface line's lock event. Dispose never unsubscribes, so the line
-            // keeps this shape reachable.
+            // Subscribes to the surface line's lock event; Dispose unsubscribes.
             SurfaceLine.LockedEvent += new MyLine.LockedEventHandler(sl_LockedEvent);
             this.LeftPart = new SortedPointsList(SurfaceLine, Position.Left);
             this.RightPart = new SortedPointsList(SurfaceLine, Position.Right);
@@ -74,6 +73,7 @@ namespace ContactAngleMeter.Data
                 this.RightPart.Clear();
                 this.RightPart = null;
             }
+            SurfaceLine.LockedEvent -= new MyLine.LockedEventHandler(sl_LockedEvent);
         }
 
         /// <summary>

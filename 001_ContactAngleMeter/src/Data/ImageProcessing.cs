@@ -59,6 +59,8 @@ namespace ContactAngleMeter.Data
                 StructuringElementEx selement = new StructuringElementEx(2, 2, 1, 1, Emgu.CV.CvEnum.CV_ELEMENT_SHAPE.CV_SHAPE_CROSS);
 
                 CvInvoke.cvMorphologyEx(mask, preprocessedImage, IntPtr.Zero, selement, Emgu.CV.CvEnum.CV_MORPH_OP.CV_MOP_GRADIENT, 1);
+                mask.Dispose();
+                selement.Dispose();
             }
             _imageStack.Push(preprocessedImage);
         }
@@ -133,6 +135,8 @@ namespace ContactAngleMeter.Data
             // the baseline. The same matrix moves the surface line so it stays aligned with the
             // warped image.
             PointF center = new PointF((Single)(Width * 0.5), (Single)(Height * 0.5));
+            if (rotationMatrix != null)
+                rotationMatrix.Dispose();
             rotationMatrix = new RotationMatrix2D<double>(center, -angle, 1.0);
             rotationMatrix.RotateLines(lineToRotate);
 
@@ -169,6 +173,8 @@ namespace ContactAngleMeter.Data
             PointF center = new PointF((Single)surfaceLine.MidPoint.X, (Single)surfaceLine.MidPoint.Y);
             // A 180-degree turn about the line's midpoint flips the image and keeps the baseline
             // in place.
+            if (rotationMatrix != null)
+                rotationMatrix.Dispose();
             rotationMatrix = new RotationMatrix2D<double>(center, -180, 1.0);
             rotationMatrix.RotateLines(lineToRotate);
 

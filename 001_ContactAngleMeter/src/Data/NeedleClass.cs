@@ -96,6 +96,8 @@ namespace ContactAngleMeter.Data
             // rectangles found later can be matched by Contains.
             leftNeedle = new Point(FirstNeedle, 12);
             rightNeedle = new Point(SecondNeedle, 12);
+            processedImage.Dispose();
+            StrElement.Dispose();
             // Width in pixels between the outer edges. For example, edges at 140 and 180 give 40,
             // and 0 when nothing is found.
             return SecondNeedle - FirstNeedle;
@@ -118,7 +120,8 @@ namespace ContactAngleMeter.Data
             UnProcessedImage.ROI = new Rectangle(0, 0, size.Width, distanceFromEdge);
             UnProcessedImage.SetValue(255);
             UnProcessedImage.ROI = Rectangle.Empty;
-            UnProcessedImage = UnProcessedImage.Canny(new Gray(180), new Gray(120));
+            using (Image<Gray, byte> copied = UnProcessedImage)
+                UnProcessedImage = copied.Canny(new Gray(180), new Gray(120));
             // Clears 5-pixel strips on the right, left and bottom after Canny. This removes edges
             // produced by the frame border and by the filled top strip, so only the needle and
             // drop outlines remain.
@@ -134,6 +137,8 @@ namespace ContactAngleMeter.Data
             Image<Gray, byte> processedImage = new Image<Gray, byte>(UnProcessedImage.Width, UnProcessedImage.Height);
             StructuringElementEx StrElement = new StructuringElementEx(2, 2, 1, 1, CV_ELEMENT_SHAPE.CV_SHAPE_ELLIPSE);
             CvInvoke.cvMorphologyEx(UnProcessedImage, processedImage, IntPtr.Zero, StrElement, CV_MORPH_OP.CV_MOP_GRADIENT, 1);
+            UnProcessedImage.Dispose();
+            StrElement.Dispose();
             return processedImage;
         }
         /// <summary>

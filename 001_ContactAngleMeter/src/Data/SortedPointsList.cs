@@ -261,12 +261,14 @@ namespace ContactAngleMeter.Data
 
         public void Reduce()
         {
-            // After thinning, AnglePoints is not updated, so it no longer matches Points until the
-            // list is rebuilt.
+            // Thinning keeps the points' order, so AnglePoints is taken again from the kept points.
             List<MyPoint> redPoints = UtilityClass.DouglasPeuckerReduction(Points, 0.5);
 
             if (redPoints != null)
+            {
                 Points = redPoints;
+                AnglePoints = Points.Select(p => SurfaceLine.AngleBetweenLineAndPoint(p)).ToList();
+            }
         }
 
         public SortedPointsList(MyLine surfaceLine, Position ps)
@@ -422,14 +424,13 @@ namespace ContactAngleMeter.Data
             List<MyPoint> pointsToBeRemoved = new List<MyPoint>();
             foreach (MyPoint p in Points)
             {
-                // Keeps only points strictly on the positive side of the line. AnglePoints is not
-                // updated here.
+                // Keeps only points strictly on the positive side of the line.
                 if (line.PointPositionwrtLine(p) <= 0)
                     pointsToBeRemoved.Add(p);
             }
             foreach (MyPoint p in pointsToBeRemoved)
             {
-                Points.Remove(p);
+                Remove(p);
             }
         }
 

@@ -83,10 +83,10 @@ namespace ContactAngleMeter.Data
             // determine the preset parameters
             // 
             string baud = "19200";
-            // Parity and StopBits go through Enum.Parse, so "0" becomes Parity.None and
-            // StopBits.None.
+            // Parity and StopBits go through Enum.Parse, so "0" becomes Parity.None and "1"
+            // becomes StopBits.One; the serial port rejects StopBits.None.
             string par = "0";
-            string sBits = "0";
+            string sBits = "1";
             string dBits = "8";
             string name = "COM1";
 
@@ -123,13 +123,19 @@ namespace ContactAngleMeter.Data
                 port.PortName = PortName;
                 port.Open();
 
-                // Any exception from parsing, opening or the handshake turns into false.
+                // Any exception from parsing, opening or the handshake turns into false, and a
+                // failed handshake closes the port again.
                 if (!Init())
+                {
+                    port.Close();
                     return false;
+                }
                 return true;
             }
             catch (Exception)
             {
+                if (port.IsOpen)
+                    port.Close();
                 return false;
             }
         }
@@ -177,11 +183,12 @@ namespace ContactAngleMeter.Data
         /// Duration = rotation * 40,000(not considering Microstepping)
         /// 
         /// </summary>
-        public void StartSendingData(double TDSP, double DurationData, double Prescaler)
+        public bool StartSendingData(double TDSP, double DurationData, double Prescaler)
         {
-            // The result is ignored, so the parameter bytes below are sent even when the mode
-            // setup failed.
-            SetForwardMovementMode();
+            // Stops at the first step the pump does not acknowledge and returns false, so the
+            // caller does not start moving with missing parameters.
+            if (!SetForwardMovementMode())
+                return false;
  
             op = OperationMode.SendingData;
             
@@ -193,38 +200,47 @@ namespace ContactAngleMeter.Data
             // TDSP is split into high and low bytes. For example, 1000 gives 3 and 232.
             dummyArray[0] = (byte)(TDSP / 256);
             dummyArray[1] = currentCmd++;
-            SendDataWithResponse(dummyArray);
+            if (!SendDataWithResponse(dummyArray))
+                return false;
 
             dummyArray[0] = (byte)(TDSP % 256);
             dummyArray[1] = currentCmd++;
-            SendDataWithResponse(dummyArray);
+            if (!SendDataWithResponse(dummyArray))
+                return false;
 
             // DurationData is sent as four bytes, most significant first. For example, 70000 gives
             // 0, 1, 17, 112.
             dummyArray[0] = (byte)(DurationData / (256 * 256 * 256));
             dummyArray[1] = currentCmd++;
-            SendDataWithResponse(dummyArray);
+            if (!SendDataWithResponse(dummyArray))
+                return false;
 
             dummyArray[0] = (byte)((DurationData % (256 * 256 * 256)) / (256 * 256));
             dummyArray[1] = currentCmd++;
-            SendDataWithResponse(dummyArray);
+            if (!SendDataWithResponse(dummyArray))
+                return false;
 
             dummyArray[0] = (byte)(((DurationData % (256 * 256 * 256)) % (256 * 256)) / 256);
             dummyArray[1] = currentCmd++;
-            SendDataWithResponse(dummyArray);
+            if (!SendDataWithResponse(dummyArray))
+                return false;
 
             dummyArray[0] = (byte)(((DurationData % (256 * 256 * 256)) % (256 * 256)) % 256);
             dummyArray[1] = currentCmd++;
-            SendDataWithResponse(dummyArray);
+            if (!SendDataWithResponse(dummyArray))
+                return false;
 
             // Prescaler is split into high and low bytes the same way as TDSP.
             dummyArray[0] = (byte)(Prescaler / 256);
             dummyArray[1] = currentCmd++;
-            SendDataWithResponse(dummyArray);
+            if (!SendDataWithResponse(dummyArray))
+                return false;
 
             dummyArray[0] = (byte)(Prescaler % 256);
             dummyArray[1] = currentCmd++;
-            SendDataWithResponse(dummyArray);
+            if (!SendDataWithResponse(dummyArray))
+                return false;
+            return true;
         }
         public void StartMoving()
         {
@@ -272,9 +288,9 @@ namespace ContactAngleMeter.Data
         bool awaitingResponse = false;
         void comPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            // DataReceived runs on a thread-pool thread, so an exception thrown here is not raised
-            // on the caller's thread.
-            if (awaitingResponse)
+            // DataReceived runs on a thread-pool thread, so nothing here may throw: an exception
+            // there would end the process.
+            if (awaitingResponse && port.BytesToRead > 0)
             {
                 int bytes = port.BytesToRead;
                 byte[] comBuffer = new byte[bytes];
@@ -287,9 +303,9 @@ namespace ContactAngleMeter.Data
                         if (comBuffer[0] == 0x1E) //Done
                         {
                         }
-                        else if (comBuffer[0] == 0x23)
+                        else if (comBuffer[0] == 0x23) // Limit reached: the pump has stopped
                         {
-                            throw new Exception("Limit Reached!");
+                            op = OperationMode.Stopped;
                         }
                         break;
                     case OperationMode.MovingBackHome:

@@ -76,7 +76,7 @@ namespace ContactAngleMeter.Data
                 do
                 {
                     newFileName = Path.GetFileNameWithoutExtension(path) + "_" + i++;
-                    newFileName = Path.GetDirectoryName(path) + Path.DirectorySeparatorChar + newFileName + Path.GetExtension(path);
+                    newFileName = Path.Combine(Path.GetDirectoryName(path), newFileName + Path.GetExtension(path));
 
                 } while (File.Exists(newFileName));
 

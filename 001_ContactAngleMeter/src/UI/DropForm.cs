@@ -166,6 +166,9 @@ namespace ContactAngleMeter.UI
                 PointF rightAngleBounds = new PointF(35, 65);
                 tempGFofBMP.DrawString(LeftAngleString, ArialBlackFt, leftBrush, leftAngleBounds);
                 tempGFofBMP.DrawString(RightAngleString, ArialBlackFt, rightBrush, rightAngleBounds);
+                ArialBlackFt.Dispose();
+                leftBrush.Dispose();
+                rightBrush.Dispose();
             }
             return tempImage;
         }
@@ -344,7 +347,8 @@ namespace ContactAngleMeter.UI
                         dropPanel.Invalidate();
                     }
                 }
-            OnModifyEvent(sender, e);
+            if (OnModifyEvent != null)
+                OnModifyEvent(sender, e);
         }
 
         /// <summary>
@@ -353,7 +357,8 @@ namespace ContactAngleMeter.UI
         /// </summary>
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
-            OnModifyEvent(this, e);
+            if (OnModifyEvent != null)
+                OnModifyEvent(this, e);
             dropPanel.OnModifyEvent -= dropPanel_OnModifyEvent;
             dropPanel.Drop.Changed -= dropPanel_OnModifyEvent;
             dropPanel.Drop.Dispose();

@@ -415,10 +415,12 @@ namespace ContactAngleMeter.UI
         /// </summary>
         public static void SaveMemoryStream(MemoryStream ms, string FileName)
         {
-            FileStream outStream = System.IO.File.Create(FileName);
-            ms.WriteTo(outStream);
-            outStream.Flush();
-            outStream.Close();
+            using (FileStream outStream = System.IO.File.Create(FileName))
+            {
+                ms.WriteTo(outStream);
+                outStream.Flush();
+                outStream.Close();
+            }
         }
 
         #region Private Methods
@@ -481,6 +483,7 @@ namespace ContactAngleMeter.UI
                         // The image is re-encoded as BMP into a stream, and the Bitmap is built
                         // from that stream. The stream is not closed here.
                         outImg.Save(strm, ImageFormat.Bmp);
+                        outImg.Dispose();
                         new_row[ThumbImage_DC] = new Bitmap(strm);
                     }
                 }

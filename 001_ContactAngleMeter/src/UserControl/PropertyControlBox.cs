@@ -224,10 +224,10 @@ namespace ContactAngleMeter.UserControl
             _renvadexCamera.GetPropertyValues(PropertyName, out minvalue, out maxvalue, out stepsize,
                                              out defaultvalue, out isauto);
 
-            // A default on or outside either bound becomes the minimum, so range 0..100 with
-            // default 100 gives 0. This keeps the Value assignments below inside the number box's
-            // range, which it would otherwise reject.
-            if(defaultvalue >= maxvalue || defaultvalue <= minvalue)
+            // A default outside the bounds becomes the minimum, so range 0..100 with default 120
+            // gives 0. This keeps the Value assignments below inside the number box's range,
+            // which it would otherwise reject.
+            if(defaultvalue > maxvalue || defaultvalue < minvalue)
             {
                 defaultvalue = minvalue; // lowest is the default
             }
@@ -255,7 +255,9 @@ namespace ContactAngleMeter.UserControl
 
             _propertyMode = TypeDescriptor.GetProperties(Properties.CameraSettings.Default)[_propertyName + "Mode"];
             object modeVal = _propertyMode.GetValue(Properties.CameraSettings.Default);
-            propertyCheckBox.Checked = Convert.ToBoolean(modeVal);
+            // The stored mode replaces the camera's own only when property values are saved.
+            if (Properties.Settings.Default.SaveProperty)
+                propertyCheckBox.Checked = Convert.ToBoolean(modeVal);
 
             // need at any case
             int val;
