@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Threading;
@@ -41,6 +42,15 @@ namespace ContactAngleMeter.Tests
             Assert.True(IsDark(frame.GetPixel(frame.Width / 2 + frame.Width / 10, (int)(frame.Height * 0.64))));
             Assert.True(IsLight(frame.GetPixel(frame.Width / 10, frame.Height / 10)));
             Assert.True(IsLight(frame.GetPixel(frame.Width / 10, (int)(frame.Height * 0.6))));
+        }
+
+        /// <summary>Resident memory after a full collection.</summary>
+        private static long Resident()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            return Process.GetCurrentProcess().WorkingSet64;
         }
 
         private static string Record(int milliseconds)
@@ -131,7 +141,15 @@ namespace ContactAngleMeter.Tests
                 Bitmap frame = grabber.SnapImage();
                 Assert.Equal(new Size(320, 240), frame.Size);
                 AssertShowsDrop(frame);
+                // Each snapshot's 300 kB buffer is freed: a hundred of them leave memory nearly as it was.
+                long before = Resident();
+                for (int i = 0; i < 100; i++)
+                    grabber.SnapImage().Dispose();
+                long growth = Resident() - before;
                 grabber.OpenFile(string.Empty);
+                // A graph notification arriving after the file is closed is ignored.
+                grabber.HandleGraphEvent();
+                Assert.InRange(growth, long.MinValue, 10 << 20);
             }
             File.Delete(file);
         }

@@ -40,9 +40,9 @@ namespace Renvadex.CaptureLib
         }
 
         /// <summary>
-        /// The graph is stopped and the form handlers are removed before the renderer is released,
-        /// so no paint or resize reaches a released filter. _windowlessCtrl and _mediaControl are
-        /// casts of objects released here, so they are only nulled.
+        /// The graph is stopped and the form and panel handlers are removed before the renderer is
+        /// released, so no paint or resize reaches a released filter. _windowlessCtrl, _mediaControl
+        /// and _mediaEventEx are casts of objects released here, so they are only nulled.
         /// </summary>
         private void CloseInterfaces()
         {
@@ -91,6 +91,7 @@ namespace Renvadex.CaptureLib
             {
                 Marshal.ReleaseComObject(_graphBuilder); _graphBuilder = null;
                 _mediaControl = null;
+                _mediaEventEx = null;
             }
         }
 
@@ -118,8 +119,8 @@ namespace Renvadex.CaptureLib
                 _vmr9 = (IBaseFilter)new VideoMixingRenderer9();
 
                 // Windowless mode must be set before the renderer is connected. This also
-                // subscribes the form handlers, which the catch block removes again through
-                // CloseInterfaces.
+                // subscribes the form and panel handlers, which the catch block removes again
+                // through CloseInterfaces.
                 ConfigureVmr9InWindowlessMode();
 
                 int hr = _graphBuilder.AddFilter(colorSpaceConverter, "Color Space Converter"); 
@@ -251,7 +252,7 @@ namespace Renvadex.CaptureLib
 
         private void AddHandlers()
         {
-            MainForm.Paint += new PaintEventHandler(MainForm_Paint);
+            VideoPanel.Paint += new PaintEventHandler(MainForm_Paint);
             MainForm.Resize += new EventHandler(MainForm_ResizeMove);
             MainForm.Move += new EventHandler(MainForm_ResizeMove);
             // SystemEvents is static and holds this object until the handler is removed. Removing
@@ -267,7 +268,7 @@ namespace Renvadex.CaptureLib
         private void RemoveHandlers()
         {
             _handlersAdded = false;
-            MainForm.Paint -= new PaintEventHandler(MainForm_Paint);
+            VideoPanel.Paint -= new PaintEventHandler(MainForm_Paint);
             MainForm.Resize -= new EventHandler(MainForm_ResizeMove);
             MainForm.Move -= new EventHandler(MainForm_ResizeMove);
             SystemEvents.DisplaySettingsChanged -= new EventHandler(SystemEvents_DisplaySettingsChanged);
@@ -360,7 +361,7 @@ namespace Renvadex.CaptureLib
         #region Events
 
         /// <summary>
-        /// Important because VMR9 must redraw when window needs redrawing
+        /// Important because VMR9 must redraw when the video panel needs redrawing
         /// </summary>
         private void MainForm_Paint(object sender, PaintEventArgs e)
         {
@@ -405,9 +406,9 @@ namespace Renvadex.CaptureLib
             {
                 try
                 {
-                    // The buffer is a header followed by pixels in task memory. It is freed only
-                    // on the error path, because the Bitmap built over it does not copy the
-                    // pixels.
+                    // The buffer is a header followed by pixels in task memory. The Bitmap built
+                    // over it does not copy the pixels, so a copy is returned and the buffer is
+                    // freed in the finally block.
                     int hr = _windowlessCtrl.GetCurrentImage(out current);
                     DsError.ThrowExceptionForHR(hr);
 
@@ -425,6 +426,9 @@ namespace Renvadex.CaptureLib
                         // The rows arrive bottom-up; rotating 180 degrees and flipping in X turns
                         // the image upright.
                         b.RotateFlip(RotateFlipType.Rotate180FlipX);
+                        Bitmap frame = b;
+                        b = new Bitmap(frame);
+                        frame.Dispose();
 
                         return b;
                     }
@@ -434,6 +438,9 @@ namespace Renvadex.CaptureLib
                     LoggerClass.Instance.ErrorException("Error in snapImage: ", e);
                     if(b  != null)
                         b.Dispose();
+                }
+                finally
+                {
                     Marshal.FreeCoTaskMem(current);
                 }
             }
