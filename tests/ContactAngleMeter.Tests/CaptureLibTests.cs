@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using DirectShowLib.Simulation;
 using Renvadex.CaptureLib;
 using Xunit;
 
@@ -90,12 +92,18 @@ namespace ContactAngleMeter.Tests
                 List<string> names;
                 Camera camera = OpenCamera(NewPanel(form), out names);
                 camera.SetSnapshotMode();
+                // Setting snapshot mode again releases the first snapshot graph.
+                object first = typeof(Camera).GetField("_snapshotCaptureGraph", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(camera);
+                GraphImpl firstGraph = (GraphImpl)ComWrapper.Unwrap(first);
+                camera.SetSnapshotMode();
+                bool firstReleased = firstGraph.IsReleased;
                 using (Bitmap frame = camera.Click())
                 {
                     Assert.Equal(new Size(320, 240), frame.Size);
                     AssertShowsDrop(frame);
                 }
                 camera.Dispose();
+                Assert.True(firstReleased);
             }
         }
 
@@ -152,6 +160,32 @@ namespace ContactAngleMeter.Tests
                 Assert.InRange(growth, long.MinValue, 10 << 20);
             }
             File.Delete(file);
+        }
+
+        [Fact]
+        public void RecordingAnotherFileFinishesTheFirstAndAFailedStartThrows()
+        {
+            string first = Path.Combine(Path.GetTempPath(), "capturelib_" + Guid.NewGuid().ToString("N") + ".avi");
+            using (Form form = new Form())
+            {
+                Panel panel = NewPanel(form);
+                List<string> names;
+                Camera camera = OpenCamera(panel, out names);
+                camera.SetVideoMode(first);
+                camera.StartCapture();
+                Thread.Sleep(500);
+                // The next file's folder does not exist: the start fails and says so.
+                camera.SetVideoMode(Path.Combine(first + "_no_such_folder", "second.avi"));
+                Assert.ThrowsAny<Exception>(() => camera.StartCapture());
+                Assert.Equal(VideoState.STOPPED, camera.StateOfVideoCapture);
+                camera.Dispose();
+                // The first recording was stopped and its file finished when the next was set up.
+                FrameGrabber grabber = new FrameGrabber(form, panel);
+                grabber.OpenFile(first);
+                Assert.InRange(grabber.GetDuration(), 200, 1000);
+                grabber.OpenFile(string.Empty);
+            }
+            File.Delete(first);
         }
 
         private class PlayerForm : Form

@@ -336,7 +336,7 @@ namespace ContactAngleMeter.UI
             {
                 _camera.SetVideoMode(fileName);
                 _camera.StartCapture();
-                // StartCapture logs its own failures instead of throwing.
+                // StartCapture throws when the recording does not start; the state is checked too.
                 if (_camera.StateOfVideoCapture != VideoState.CAPTURING)
                 {
                     throw new Exception("The recording did not start.");

@@ -607,6 +607,8 @@ namespace Renvadex.CaptureLib
 
                     if (_cameraStillPin == null)
                     {
+                        // A snapshot graph left from an earlier call is released first.
+                        DisposeSnapshotGraphMembers();
                         _snapshotCaptureGraph = (IGraphBuilder)new FilterGraph();
                         // Registered for inspection the same way as the base graph.
                         _snapShotGraphDebug = new DsROTEntry((IFilterGraph)_snapshotCaptureGraph);
@@ -854,6 +856,9 @@ namespace Renvadex.CaptureLib
             }
             if (_cameraDevice != null)
             {
+                // A video graph left from an earlier call is released first, and a recording
+                // into it is stopped.
+                DisposeVideoCaptureGraphMembers();
                 _videoCaptureGraph = (IGraphBuilder)new FilterGraph();
                 try
                 {
@@ -972,6 +977,14 @@ namespace Renvadex.CaptureLib
                     catch (Exception ex)
                     {
                         LoggerClass.Instance.ErrorException("Error Starting Capture", ex);
+                        // The recording did not start: the graph is stopped, the capture pin is
+                        // held again and the caller gets the error.
+                        ((IMediaControl)_videoCaptureGraph).Stop();
+                        if (_capOutputCam is IAMStreamControl)
+                        {
+                            ((IAMStreamControl)_capOutputCam).StartAt(new DsLong(NEVER), 0);
+                        }
+                        throw;
                     }
                 }
                 else
