@@ -1051,7 +1051,8 @@ namespace Renvadex.CaptureLib
 
         #region Resolution Setting Functions
            /// <summary>
-           /// Overwrites the pin's current format with the requested size and depth.
+           /// Overwrites the pin's current format with the requested size and depth. Throws when
+           /// the pin does not take it.
            /// </summary>
            private void SetResolution(IPin pin, Resolution res)
         {
@@ -1084,6 +1085,7 @@ namespace Renvadex.CaptureLib
             catch
             {
                 LoggerClass.Instance.Error("Unable to Set Resolution");
+                throw;
             }
             finally
             {
@@ -1119,8 +1121,9 @@ namespace Renvadex.CaptureLib
             LoggerClass.Instance.Info("Resolutions Supported : ");
             for (int i = 0; i < count; i++)
             {
-                // Each call replaces mediaType with a new structure. The loop does not free the
-                // earlier ones, and only the last one is freed after it ends.
+                // Each call replaces mediaType with a new structure, so the one from the pass
+                // before is freed first. The last one is freed after the loop ends.
+                DsUtils.FreeAMMediaType(mediaType);
                 videoStreamConfig.GetStreamCaps(i, out mediaType, ptr);
                 vi = (VideoInfoHeader)Marshal.PtrToStructure(mediaType.formatPtr, typeof(VideoInfoHeader));
 
@@ -1245,10 +1248,13 @@ namespace Renvadex.CaptureLib
             int pMin, pMax, pSteppingDelta, pDefault;
             // Camera-control properties count as supported when the device reports any flags.
             // Video proc-amp properties count as supported when their range is non-empty and has a
-            // nonzero step.
+            // nonzero step. Without the control interface (base graph not started yet, or a device
+            // that lacks it) nothing is supported.
             if (property is CameraControlProperty)
             {
                 CameraControlFlags flags;
+                if (_cameraControl == null)
+                    return false;
                 _cameraControl.GetRange((CameraControlProperty)property, out pMin,
                                        out pMax, out pSteppingDelta, out pDefault, out flags);
                 LoggerClass.Instance.Trace(property + " :: " + flags);
@@ -1260,6 +1266,8 @@ namespace Renvadex.CaptureLib
             else 
             {
                 VideoProcAmpFlags flags;
+                if (_videoControl == null)
+                    return false;
                 _videoControl.GetRange((VideoProcAmpProperty)property, out pMin,
                                        out pMax, out pSteppingDelta, out pDefault, out flags);
                 LoggerClass.Instance.Trace(property + " :: " + flags);
@@ -1332,8 +1340,14 @@ namespace Renvadex.CaptureLib
             CameraControlFlags ccFlags = 0;
             VideoProcAmpFlags vpFlags = 0;
 
-            // A name that isn't found gives null, and null isn't a CameraControlProperty, so it
-            // drops into the proc-amp branch below.
+            // A name that isn't found gives null. It reads as an empty manual range, and nothing is
+            // asked of the device.
+            if (propObject == null)
+            {
+                minVal = maxVal = pStepVal = pDefault = 0;
+                auto = false;
+                return;
+            }
             if (propObject is CameraControlProperty)
             {
                 _cameraControl.GetRange((CameraControlProperty)propObject, out minVal,
