@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using DirectShowLib.Simulation;
 using Renvadex.CaptureLib;
 using Xunit;
 
@@ -43,6 +46,15 @@ namespace ContactAngleMeter.Tests
             Assert.True(IsLight(frame.GetPixel(frame.Width / 10, (int)(frame.Height * 0.6))));
         }
 
+        /// <summary>Resident memory after a full collection.</summary>
+        private static long Resident()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            return Process.GetCurrentProcess().WorkingSet64;
+        }
+
         private static string Record(int milliseconds)
         {
             string file = Path.Combine(Path.GetTempPath(), "capturelib_" + Guid.NewGuid().ToString("N") + ".avi");
@@ -80,12 +92,18 @@ namespace ContactAngleMeter.Tests
                 List<string> names;
                 Camera camera = OpenCamera(NewPanel(form), out names);
                 camera.SetSnapshotMode();
+                // Setting snapshot mode again releases the first snapshot graph.
+                object first = typeof(Camera).GetField("_snapshotCaptureGraph", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(camera);
+                GraphImpl firstGraph = (GraphImpl)ComWrapper.Unwrap(first);
+                camera.SetSnapshotMode();
+                bool firstReleased = firstGraph.IsReleased;
                 using (Bitmap frame = camera.Click())
                 {
                     Assert.Equal(new Size(320, 240), frame.Size);
                     AssertShowsDrop(frame);
                 }
                 camera.Dispose();
+                Assert.True(firstReleased);
             }
         }
 
@@ -131,9 +149,43 @@ namespace ContactAngleMeter.Tests
                 Bitmap frame = grabber.SnapImage();
                 Assert.Equal(new Size(320, 240), frame.Size);
                 AssertShowsDrop(frame);
+                // Each snapshot's 300 kB buffer is freed: a hundred of them leave memory nearly as it was.
+                long before = Resident();
+                for (int i = 0; i < 100; i++)
+                    grabber.SnapImage().Dispose();
+                long growth = Resident() - before;
                 grabber.OpenFile(string.Empty);
+                // A graph notification arriving after the file is closed is ignored.
+                grabber.HandleGraphEvent();
+                Assert.InRange(growth, long.MinValue, 10 << 20);
             }
             File.Delete(file);
+        }
+
+        [Fact]
+        public void RecordingAnotherFileFinishesTheFirstAndAFailedStartThrows()
+        {
+            string first = Path.Combine(Path.GetTempPath(), "capturelib_" + Guid.NewGuid().ToString("N") + ".avi");
+            using (Form form = new Form())
+            {
+                Panel panel = NewPanel(form);
+                List<string> names;
+                Camera camera = OpenCamera(panel, out names);
+                camera.SetVideoMode(first);
+                camera.StartCapture();
+                Thread.Sleep(500);
+                // The next file's folder does not exist: the start fails and says so.
+                camera.SetVideoMode(Path.Combine(first + "_no_such_folder", "second.avi"));
+                Assert.ThrowsAny<Exception>(() => camera.StartCapture());
+                Assert.Equal(VideoState.STOPPED, camera.StateOfVideoCapture);
+                camera.Dispose();
+                // The first recording was stopped and its file finished when the next was set up.
+                FrameGrabber grabber = new FrameGrabber(form, panel);
+                grabber.OpenFile(first);
+                Assert.InRange(grabber.GetDuration(), 200, 1000);
+                grabber.OpenFile(string.Empty);
+            }
+            File.Delete(first);
         }
 
         private class PlayerForm : Form

@@ -607,6 +607,8 @@ namespace Renvadex.CaptureLib
 
                     if (_cameraStillPin == null)
                     {
+                        // A snapshot graph left from an earlier call is released first.
+                        DisposeSnapshotGraphMembers();
                         _snapshotCaptureGraph = (IGraphBuilder)new FilterGraph();
                         // Registered for inspection the same way as the base graph.
                         _snapShotGraphDebug = new DsROTEntry((IFilterGraph)_snapshotCaptureGraph);
@@ -854,6 +856,9 @@ namespace Renvadex.CaptureLib
             }
             if (_cameraDevice != null)
             {
+                // A video graph left from an earlier call is released first, and a recording
+                // into it is stopped.
+                DisposeVideoCaptureGraphMembers();
                 _videoCaptureGraph = (IGraphBuilder)new FilterGraph();
                 try
                 {
@@ -972,6 +977,14 @@ namespace Renvadex.CaptureLib
                     catch (Exception ex)
                     {
                         LoggerClass.Instance.ErrorException("Error Starting Capture", ex);
+                        // The recording did not start: the graph is stopped, the capture pin is
+                        // held again and the caller gets the error.
+                        ((IMediaControl)_videoCaptureGraph).Stop();
+                        if (_capOutputCam is IAMStreamControl)
+                        {
+                            ((IAMStreamControl)_capOutputCam).StartAt(new DsLong(NEVER), 0);
+                        }
+                        throw;
                     }
                 }
                 else
@@ -1038,7 +1051,8 @@ namespace Renvadex.CaptureLib
 
         #region Resolution Setting Functions
            /// <summary>
-           /// Overwrites the pin's current format with the requested size and depth.
+           /// Overwrites the pin's current format with the requested size and depth. Throws when
+           /// the pin does not take it.
            /// </summary>
            private void SetResolution(IPin pin, Resolution res)
         {
@@ -1071,6 +1085,7 @@ namespace Renvadex.CaptureLib
             catch
             {
                 LoggerClass.Instance.Error("Unable to Set Resolution");
+                throw;
             }
             finally
             {
@@ -1106,8 +1121,9 @@ namespace Renvadex.CaptureLib
             LoggerClass.Instance.Info("Resolutions Supported : ");
             for (int i = 0; i < count; i++)
             {
-                // Each call replaces mediaType with a new structure. The loop does not free the
-                // earlier ones, and only the last one is freed after it ends.
+                // Each call replaces mediaType with a new structure, so the one from the pass
+                // before is freed first. The last one is freed after the loop ends.
+                DsUtils.FreeAMMediaType(mediaType);
                 videoStreamConfig.GetStreamCaps(i, out mediaType, ptr);
                 vi = (VideoInfoHeader)Marshal.PtrToStructure(mediaType.formatPtr, typeof(VideoInfoHeader));
 
@@ -1232,10 +1248,13 @@ namespace Renvadex.CaptureLib
             int pMin, pMax, pSteppingDelta, pDefault;
             // Camera-control properties count as supported when the device reports any flags.
             // Video proc-amp properties count as supported when their range is non-empty and has a
-            // nonzero step.
+            // nonzero step. Without the control interface (base graph not started yet, or a device
+            // that lacks it) nothing is supported.
             if (property is CameraControlProperty)
             {
                 CameraControlFlags flags;
+                if (_cameraControl == null)
+                    return false;
                 _cameraControl.GetRange((CameraControlProperty)property, out pMin,
                                        out pMax, out pSteppingDelta, out pDefault, out flags);
                 LoggerClass.Instance.Trace(property + " :: " + flags);
@@ -1247,6 +1266,8 @@ namespace Renvadex.CaptureLib
             else 
             {
                 VideoProcAmpFlags flags;
+                if (_videoControl == null)
+                    return false;
                 _videoControl.GetRange((VideoProcAmpProperty)property, out pMin,
                                        out pMax, out pSteppingDelta, out pDefault, out flags);
                 LoggerClass.Instance.Trace(property + " :: " + flags);
@@ -1319,8 +1340,14 @@ namespace Renvadex.CaptureLib
             CameraControlFlags ccFlags = 0;
             VideoProcAmpFlags vpFlags = 0;
 
-            // A name that isn't found gives null, and null isn't a CameraControlProperty, so it
-            // drops into the proc-amp branch below.
+            // A name that isn't found gives null. It reads as an empty manual range, and nothing is
+            // asked of the device.
+            if (propObject == null)
+            {
+                minVal = maxVal = pStepVal = pDefault = 0;
+                auto = false;
+                return;
+            }
             if (propObject is CameraControlProperty)
             {
                 _cameraControl.GetRange((CameraControlProperty)propObject, out minVal,
