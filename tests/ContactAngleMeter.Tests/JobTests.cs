@@ -231,6 +231,11 @@ namespace ContactAngleMeter.Tests
                 Assert.True(drop.OriginalImage.GetPixel(192, 153).R < 100);
                 Assert.True(drop.OriginalImage.GetPixel(32, 24).R > 180);
                 Assert.Equal(2, Directory.GetFiles(dir).Length);
+                // A file that does not open leaves no controls that would play the closed one.
+                string bad = Temp("bad.avi");
+                File.WriteAllText(bad, "not a video");
+                Assert.Contains(Answer(() => player.OpenVideo(bad)), b => b.Contains("Could not open"));
+                Assert.False(Get<ToolStrip>(player, "videoControlsToolStrip").Visible);
                 // Disposing the player leaves its grabber's graph subscribed to SystemEvents, alive
                 // until the host ends, when its COM finalizers fail on the closed display: release it.
                 Get<Renvadex.CaptureLib.FrameGrabber>(player, "framegrabber").OpenFile(string.Empty);

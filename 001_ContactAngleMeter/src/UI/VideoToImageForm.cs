@@ -41,7 +41,10 @@ namespace ContactAngleMeter.UI
             }
             catch
             {
-                // Any failure is reported and swallowed, not rethrown.
+                // Any failure is reported and swallowed, not rethrown. The grabber has closed the
+                // earlier file, so the player controls are hidden as before any file was opened.
+                videoControlsToolStrip.Visible = false;
+                videoTrackbar.Visible = false;
                 MessageBox.Show(String.Format("Could not open {0}", savedLocation));
             }
         }

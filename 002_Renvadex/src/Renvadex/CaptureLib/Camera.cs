@@ -233,7 +233,7 @@ namespace Renvadex.CaptureLib
             }
             if (_cameraVideoControl != null)
             {
-                Marshal.FinalReleaseComObject(_cameraVideoControl); _cameraVideoControl = null;
+                _cameraVideoControl = null; // same COM object as _cameraDevice, released below
             }
             if (_cameraCapturePin != null)
             {
