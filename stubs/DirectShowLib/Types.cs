@@ -151,7 +151,3 @@ namespace DirectShowLib
         public static implicit operator DsGuid(Guid g) { return new DsGuid(g); }
     }
 }
-
-namespace DirectShowLib.BDA
-{
-}

@@ -1,5 +1,4 @@
 using DirectShowLib;
-using DirectShowLib.BDA;
 
 namespace DirectShowLib.JALLENEX
 {
