@@ -159,14 +159,14 @@ namespace ContactAngleMeter.UI
             {
                 String RightAngleString = " Right Angle :  " + RightContactAngle;
                 String LeftAngleString = " Left Angle :  " + LeftContactAngle;
-                Font ArialBlackFt = new Font("Arial", 13);
+                Font angleFont = new Font("Arial", 13);
                 SolidBrush leftBrush = new SolidBrush(Properties.Settings.Default.LeftTangentColor);
                 SolidBrush rightBrush = new SolidBrush(Properties.Settings.Default.RightTangentColor);
                 PointF leftAngleBounds = new PointF(35, 35);
                 PointF rightAngleBounds = new PointF(35, 65);
-                tempGFofBMP.DrawString(LeftAngleString, ArialBlackFt, leftBrush, leftAngleBounds);
-                tempGFofBMP.DrawString(RightAngleString, ArialBlackFt, rightBrush, rightAngleBounds);
-                ArialBlackFt.Dispose();
+                tempGFofBMP.DrawString(LeftAngleString, angleFont, leftBrush, leftAngleBounds);
+                tempGFofBMP.DrawString(RightAngleString, angleFont, rightBrush, rightAngleBounds);
+                angleFont.Dispose();
                 leftBrush.Dispose();
                 rightBrush.Dispose();
             }
@@ -296,12 +296,12 @@ namespace ContactAngleMeter.UI
         /// </summary>
         private void rotate180ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            MyLine lineMax = dropPanel.Drop.SurfaceLine;
-            if (!lineMax.Locked)
+            MyLine surfaceLine = dropPanel.Drop.SurfaceLine;
+            if (!surfaceLine.Locked)
                 return;
             findTangent.Text = "Find Angle";
             clearDropPointsToolStripMenuItem_Click(this, e);
-            dropPanel.Drop.DropImage.FlipImageVertical(lineMax);
+            dropPanel.Drop.DropImage.FlipImageVertical(surfaceLine);
             dropPanel.Image = ImgProcessor.UnProcessedImage.Bitmap;
             dropPanel.Invalidate();
         }
