@@ -82,7 +82,7 @@ namespace ContactAngleMeter.UI
             // 40 gives 40. C# % keeps the dividend's sign, so an angle below -180 would give a
             // negative result.
             if (leftTangent.Locked)
-                return ((180.0 + leftTangent.Angle)) % 180.0;
+                return (180.0 + leftTangent.Angle) % 180.0;
             else
                 return null;
         }
@@ -98,7 +98,7 @@ namespace ContactAngleMeter.UI
                 if (rightTangent.Angle < 0.0)
                     return Math.Abs(rightTangent.Angle);
                 else
-                    return ((180.0 - rightTangent.Angle)) % 180.0;
+                    return (180.0 - rightTangent.Angle) % 180.0;
             }
             else
                 return null;
@@ -311,7 +311,7 @@ namespace ContactAngleMeter.UI
         #region Form Events
 
         /// <summary>
-        /// While the form lacks focus, this message activates it first. Base processing still runs
+        /// While the form lacks focus, WM_PARENTNOTIFY activates it first. Base processing still runs
         /// for every message.
         /// </summary>
         protected override void WndProc(ref Message m)
@@ -372,8 +372,7 @@ namespace ContactAngleMeter.UI
         private void modifyImageToolStripMenuItem_Click(object sender, EventArgs e)
         {
             ImagePropertiesForm imgProp = new ImagePropertiesForm(DropDetails.DropImage.UnProcessedImage);
-            DialogResult imgDResult = imgProp.ShowDialog();
-            if (imgDResult == DialogResult.OK)
+            if (imgProp.ShowDialog() == DialogResult.OK)
             {
                 // The dialog result is cloned before processing. The dialog is disposed whether or
                 // not it returned OK.
