@@ -477,9 +477,9 @@ namespace ContactAngleMeter.UI
                         // The grid row index is used as the list index, so grid rows must stay in
                         // the same order as BindedList.
                         DropClass contact_obj = this.BindedList[cellnew.RowIndex];
-                        System.Drawing.Image img = (System.Drawing.Image)contact_obj._outImg;
+                        System.Drawing.Image img = contact_obj._outImg;
                         // The thumbnail is always 800x600, whatever the source aspect ratio.
-                        System.Drawing.Image outImg = img.GetThumbnailImage(800, 600, null, (IntPtr)0);
+                        System.Drawing.Image outImg = img.GetThumbnailImage(800, 600, null, IntPtr.Zero);
                         // The image is re-encoded as BMP into a stream, and the Bitmap is built
                         // from that stream. The stream is not closed here.
                         outImg.Save(strm, ImageFormat.Bmp);
@@ -505,8 +505,7 @@ namespace ContactAngleMeter.UI
                 this.saveFileDialog.ValidateNames = true;
                 this.saveFileDialog.Filter = "Portable Document Format|*.pdf";
 
-                DialogResult DR = this.saveFileDialog.ShowDialog();
-                if (DR == DialogResult.OK)
+                if (this.saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     // The selection is used only when more than one row is selected. With exactly
                     // one row selected, every row is exported.
@@ -561,8 +560,7 @@ namespace ContactAngleMeter.UI
                 this.saveFileDialog.ValidateNames = true;
                 this.saveFileDialog.Filter = "Bitmap Image|*.bmp";
 
-                DialogResult DR = this.saveFileDialog.ShowDialog();
-                if (DR == DialogResult.OK)
+                if (this.saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     // Exceptions from Imagesave are caught by this handler's try block and shown
                     // in the error box.
@@ -581,7 +579,7 @@ namespace ContactAngleMeter.UI
         /// table is disposed here and again by the caller; the second call does nothing because _dt
         /// is already null.
         /// </summary>
-        private void Imagesave(string p)
+        private void Imagesave(string fileName)
         {
             if (this.contactAngleTable.SelectedRows.Count > 1)
             {
@@ -610,7 +608,7 @@ namespace ContactAngleMeter.UI
 
             MemoryStream ms = exporter.ExportToImage(deviceInfo);
 
-            SaveMemoryStream(ms, p);
+            SaveMemoryStream(ms, fileName);
             MessageBox.Show(this, "Successfully Saved - " + this.saveFileDialog.FileName, "Save Info...", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             
             this.DisposeDataTable();
@@ -625,8 +623,7 @@ namespace ContactAngleMeter.UI
                 this.saveFileDialog.ValidateNames = true;
                 this.saveFileDialog.Filter = "Excel spreadsheet|*.xls";
 
-                DialogResult DR = this.saveFileDialog.ShowDialog();
-                if (DR == DialogResult.OK)
+                if (this.saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     // XLS export always takes every row. Its menu item is disabled and hidden at
                     // design time.
