@@ -37,8 +37,7 @@ namespace ContactAngleMeter.UI
             saveFileDialog.ValidateNames = true;
             saveFileDialog.Filter = "Bitmap Image|*.bmp";
 
-            DialogResult saveDialogResult = saveFileDialog.ShowDialog();
-            if (saveDialogResult == DialogResult.OK)
+            if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
                 try
                 {

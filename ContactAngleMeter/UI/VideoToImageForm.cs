@@ -130,8 +130,7 @@ namespace ContactAngleMeter.UI
             openFileDialog.Filter = "AVI Files (*.avi)|*.avi";
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                String savedLocation = openFileDialog.FileName;
-                OpenVideo(savedLocation);
+                OpenVideo(openFileDialog.FileName);
             }
         }
 
