@@ -252,7 +252,7 @@ namespace Renvadex.CaptureLib
 
         private void AddHandlers()
         {
-            VideoPanel.Paint += new PaintEventHandler(MainForm_Paint);
+            VideoPanel.Paint += new PaintEventHandler(VideoPanel_Paint);
             MainForm.Resize += new EventHandler(MainForm_ResizeMove);
             MainForm.Move += new EventHandler(MainForm_ResizeMove);
             // SystemEvents is static and holds this object until the handler is removed. Removing
@@ -268,7 +268,7 @@ namespace Renvadex.CaptureLib
         private void RemoveHandlers()
         {
             _handlersAdded = false;
-            VideoPanel.Paint -= new PaintEventHandler(MainForm_Paint);
+            VideoPanel.Paint -= new PaintEventHandler(VideoPanel_Paint);
             MainForm.Resize -= new EventHandler(MainForm_ResizeMove);
             MainForm.Move -= new EventHandler(MainForm_ResizeMove);
             SystemEvents.DisplaySettingsChanged -= new EventHandler(SystemEvents_DisplaySettingsChanged);
@@ -363,7 +363,7 @@ namespace Renvadex.CaptureLib
         /// <summary>
         /// Important because VMR9 must redraw when the video panel needs redrawing
         /// </summary>
-        private void MainForm_Paint(object sender, PaintEventArgs e)
+        private void VideoPanel_Paint(object sender, PaintEventArgs e)
         {
             if (_windowlessCtrl != null)
             {
