@@ -326,7 +326,7 @@ namespace Renvadex.CaptureLib
             {
                 // Everything earlier is released first, because each start builds a new base graph
                 // around the same camera filter.
-                _baseSourceGraph = (IGraphBuilder)new FilterGraph() as IGraphBuilder;
+                _baseSourceGraph = (IGraphBuilder)new FilterGraph();
                 IBaseFilter colorSpaceConverter = (IBaseFilter)new Colour();
 
                 // Registers the graph in the Running Object Table so that external graph tools can
