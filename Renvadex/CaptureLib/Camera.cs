@@ -22,7 +22,7 @@ namespace Renvadex.CaptureLib
         /// pin's start at a time the graph never reaches, so that pin stays idle until
         /// StartAt(null, 0) turns it on.
         /// </summary>
-        const long NEVER = 9223372036854775807L;
+        const long NEVER = long.MaxValue;
         private DsROTEntry _baseGraphDebug;
 
 
