@@ -1130,7 +1130,7 @@ namespace Renvadex.CaptureLib
                 // AvgTimePerFrame is in 100-nanosecond units, so frames per second is 10,000,000
                 // divided by it. For example, 333333 gives 30. A zero value would divide by zero,
                 // so it maps to 0 and takes the fallback below.
-                long TotalFrameRate = (vi.AvgTimePerFrame) != (0) ? (10000000 / vi.AvgTimePerFrame) : (0);
+                long TotalFrameRate = vi.AvgTimePerFrame != 0 ? 10000000 / vi.AvgTimePerFrame : 0;
                 if (TotalFrameRate == 0)
                 {
                     // A zero frame time gets a fixed rate chosen by exact width and height. Any
@@ -1160,7 +1160,7 @@ namespace Renvadex.CaptureLib
                     try
                     {
                         Resolution resolution = new Resolution(vi.BmiHeader.Width,
-                            vi.BmiHeader.Height, vi.BmiHeader.BitCount, TotalFrameRate); ;
+                            vi.BmiHeader.Height, vi.BmiHeader.BitCount, TotalFrameRate);
 
 
                         // Contains relies on Resolution's own equality, so a format the device
