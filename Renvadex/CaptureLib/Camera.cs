@@ -1033,14 +1033,14 @@ namespace Renvadex.CaptureLib
             LoggerClass.Instance.Trace("Finished StopCapture");
         }
 
-        public void SetVideoMode(string fnamePrefix="_")
+        public void SetVideoMode(string filename="_")
         {
             try
             {
                 // Snapshot teardown comes before building the video graph, because both connect
                 // through the one bridge sink.
                 DisposeSnapshotGraphMembers();
-                VideoCaptureGraphSetup(fnamePrefix);
+                VideoCaptureGraphSetup(filename);
             }
             catch
             {
