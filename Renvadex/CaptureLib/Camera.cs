@@ -22,7 +22,7 @@ namespace Renvadex.CaptureLib
         /// pin's start at a time the graph never reaches, so that pin stays idle until
         /// StartAt(null, 0) turns it on.
         /// </summary>
-        const long NEVER = 9223372036854775807L;
+        const long NEVER = long.MaxValue;
         private DsROTEntry _baseGraphDebug;
 
 
@@ -326,7 +326,7 @@ namespace Renvadex.CaptureLib
             {
                 // Everything earlier is released first, because each start builds a new base graph
                 // around the same camera filter.
-                _baseSourceGraph = (IGraphBuilder)new FilterGraph() as IGraphBuilder;
+                _baseSourceGraph = (IGraphBuilder)new FilterGraph();
                 IBaseFilter colorSpaceConverter = (IBaseFilter)new Colour();
 
                 // Registers the graph in the Running Object Table so that external graph tools can
@@ -1033,14 +1033,14 @@ namespace Renvadex.CaptureLib
             LoggerClass.Instance.Trace("Finished StopCapture");
         }
 
-        public void SetVideoMode(string fnamePrefix="_")
+        public void SetVideoMode(string filename="_")
         {
             try
             {
                 // Snapshot teardown comes before building the video graph, because both connect
                 // through the one bridge sink.
                 DisposeSnapshotGraphMembers();
-                VideoCaptureGraphSetup(fnamePrefix);
+                VideoCaptureGraphSetup(filename);
             }
             catch
             {
@@ -1130,7 +1130,7 @@ namespace Renvadex.CaptureLib
                 // AvgTimePerFrame is in 100-nanosecond units, so frames per second is 10,000,000
                 // divided by it. For example, 333333 gives 30. A zero value would divide by zero,
                 // so it maps to 0 and takes the fallback below.
-                long TotalFrameRate = (vi.AvgTimePerFrame) != (0) ? (10000000 / vi.AvgTimePerFrame) : (0);
+                long TotalFrameRate = vi.AvgTimePerFrame != 0 ? 10000000 / vi.AvgTimePerFrame : 0;
                 if (TotalFrameRate == 0)
                 {
                     // A zero frame time gets a fixed rate chosen by exact width and height. Any
@@ -1160,7 +1160,7 @@ namespace Renvadex.CaptureLib
                     try
                     {
                         Resolution resolution = new Resolution(vi.BmiHeader.Width,
-                            vi.BmiHeader.Height, vi.BmiHeader.BitCount, TotalFrameRate); ;
+                            vi.BmiHeader.Height, vi.BmiHeader.BitCount, TotalFrameRate);
 
 
                         // Contains relies on Resolution's own equality, so a format the device
