@@ -35,7 +35,7 @@ namespace ContactAngleMeter.UserControl
             {
                 _propertyValue.SetValue(Properties.CameraSettings.Default, Convert.ToString(Value));
                 _propertyMode.SetValue(Properties.CameraSettings.Default,
-                                       Convert.ToBoolean(isChecked));
+                                       isChecked);
             }
             
             if (disposing && (components != null))
@@ -64,7 +64,7 @@ namespace ContactAngleMeter.UserControl
                     // Update Controls
                     _myVal = value;
                     propertyTrackBar.Value = _myVal;
-                    propertyNumericUpDown.Value = (decimal)_myVal;
+                    propertyNumericUpDown.Value = _myVal;
                     // Change Camera Settings
                     if(!isChecked)
                         _renvadexCamera.SetPropertyValues(_propertyName, _myVal, false);
