@@ -261,8 +261,7 @@ namespace ContactAngleMeter.UserControl
 
             // need at any case
             int val;
-            string propValInString = Convert.ToString(propVal);
-            bool result = Int32.TryParse(propValInString, out val);
+            bool result = Int32.TryParse(Convert.ToString(propVal), out val);
 
             // A stored value that is not an integer falls back to the default.
             if(result == false)
