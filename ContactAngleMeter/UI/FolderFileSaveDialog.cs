@@ -154,10 +154,9 @@ namespace ContactAngleMeter.UI
             }
             set
             {
-                string temp = value;                
-                if (temp.Trim().Length < 1)
+                if (value.Trim().Length < 1)
                     return;
-                int i = temp.IndexOfAny(Path.GetInvalidFileNameChars());
+                int i = value.IndexOfAny(Path.GetInvalidFileNameChars());
                 if (i < 0)
                     imageFilenameprefix.Text = value.Trim();
                 
