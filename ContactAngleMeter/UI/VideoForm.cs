@@ -329,8 +329,8 @@ namespace ContactAngleMeter.UI
             {
                 save_folder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
             }
-            string temp = DateTime.Now.ToString(ContactAngleMeter.Data.UtilityClass.DatePatt);
-            string fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + temp.Replace(":", "_").Replace(",", "_").Replace(" ", "_").Replace("/", "_") + ".avi");
+            string startTime = DateTime.Now.ToString(ContactAngleMeter.Data.UtilityClass.DatePatt);
+            string fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + startTime.Replace(":", "_").Replace(",", "_").Replace(" ", "_").Replace("/", "_") + ".avi");
             fileName = ContactAngleMeter.Data.UtilityClass.GetNonExistingFileName(fileName);
             try
             {
