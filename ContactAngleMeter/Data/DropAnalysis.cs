@@ -136,10 +136,10 @@ namespace ContactAngleMeter.Data
 
             double maxP = (-1);
             double maxA = (-1);
-            Emgu.CV.Contour<System.Drawing.Point> jump_contour = null;
+            Emgu.CV.Contour<System.Drawing.Point> longest_contour = null;
             Emgu.CV.Contour<System.Drawing.Point> max_contour = null;
             Emgu.CV.Contour<System.Drawing.Point> min_contour = null;
-            Emgu.CV.Contour<System.Drawing.Point> temp_contour = null;
+            Emgu.CV.Contour<System.Drawing.Point> chosen_contour = null;
 
             // This must run after ProcessDrop so iteration starts at the head of the freshly found
             // contour list.
@@ -177,29 +177,29 @@ namespace ContactAngleMeter.Data
                 if (maxP < CurrentContour.Perimeter)
                 {
                     maxP = CurrentContour.Perimeter;
-                    jump_contour = CurrentContour;
+                    longest_contour = CurrentContour;
                 }
             }
             while (Next != null);
 
             // Find matching contour from the three contours obtained by diff techniques
-            if (min_contour != max_contour || min_contour != jump_contour)
+            if (min_contour != max_contour || min_contour != longest_contour)
             {
-                if (jump_contour == max_contour) // The area has been evaluated such that the area of surface does not increase as per the phase of profile evolution.
+                if (longest_contour == max_contour) // The area has been evaluated such that the area of surface does not increase as per the phase of profile evolution.
                 {
-                    temp_contour = max_contour;
+                    chosen_contour = max_contour;
                 }
                 else
                 {
-                    temp_contour = min_contour;
+                    chosen_contour = min_contour;
                 }
             }
             else
             {
-                temp_contour = max_contour;
+                chosen_contour = max_contour;
             }
 
-            List<Point> dropContour = UtilityClass.ContourToListConversion(temp_contour);
+            List<Point> dropContour = UtilityClass.ContourToListConversion(chosen_contour);
 
                 // An empty contour returns early and leaves WorkingDropShape exactly as it was.
                 if (dropContour.Count == 0)
