@@ -441,8 +441,7 @@ namespace ContactAngleMeter.Data
                 int i = 0;
                 foreach (MyPoint p in points)
                 {
-                    Point tempPoint= (Point)p;
-                    CurrentPoints[i++] = tempPoint;
+                    CurrentPoints[i++] = p;
                 }
                 // The snake stops after the given number of iterations or once movement falls
                 // below Eps, whichever comes first.
@@ -457,8 +456,7 @@ namespace ContactAngleMeter.Data
                 points.Clear();
                 foreach (Point p in CurrentPoints)
                 {
-                    MyPoint mp = new MyPoint(p);
-                    points.Add(mp);
+                    points.Add(new MyPoint(p));
                 }
             }
         }
