@@ -94,8 +94,8 @@ namespace ContactAngleMeter.Data
             }
             // Both points lie on row 12, the same row that was scanned, so that the needle
             // rectangles found later can be matched by Contains.
-            leftNeedle = new Point(FirstNeedle, 12);
-            rightNeedle = new Point(SecondNeedle, 12);
+            leftNeedle = new Point(FirstNeedle, YPos);
+            rightNeedle = new Point(SecondNeedle, YPos);
             processedImage.Dispose();
             StrElement.Dispose();
             // Width in pixels between the outer edges. For example, edges at 140 and 180 give 40,
