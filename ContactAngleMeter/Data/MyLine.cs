@@ -292,7 +292,7 @@ namespace ContactAngleMeter.Data
             {
                 x = EndPoint.X - StartPoint.X;
             }
-            Angle = Math.Atan2(y,x) * (180.0 / Math.PI);
+            Angle = Math.Atan2(y,x) * UtilityClass.Rad2Deg;
         }
         public static double AngleBetweenLines(MyLine Line1, MyLine Line2)
         {
