@@ -348,16 +348,16 @@ namespace ContactAngleMeter.Data
         }
         public int PointPositionwrtLine(MyPoint pt)
         {
-            Point A = (Point)this.StartPoint;
-            Point B = (Point)this.EndPoint;
+            Point A = this.StartPoint;
+            Point B = this.EndPoint;
             // This is the cross product. 0 means on the line. For a left-to-right line, a positive
             // value means larger y, which is below it on screen.
             return ((B.X - A.X) * (pt.Y - A.Y) - (B.Y - A.Y) * (pt.X - A.X));
         }
         public int PointPositionwrtLine(Point pt)
         {
-            Point A = (Point)this.StartPoint;
-            Point B = (Point)this.EndPoint;
+            Point A = this.StartPoint;
+            Point B = this.EndPoint;
             return ((B.X - A.X) * (pt.Y - A.Y) - (B.Y - A.Y) * (pt.X - A.X));
         }
         internal void Clear()
