@@ -170,24 +170,22 @@ namespace ContactAngleMeter.Data
                 result.pos = Position.None;
                 result.Pt = MyPoint.EmptyPoint;
             }
-            // pRight is the nearest point on the left part and pWrong the nearest on the right
-            // part.
-            MyPoint pRight = LeftPart.NearestDistance(pt);
-            MyPoint pWrong = RightPart.NearestDistance(pt);
+            MyPoint nearestLeft = LeftPart.NearestDistance(pt);
+            MyPoint nearestRight = RightPart.NearestDistance(pt);
             // If either side has no nearest point, the result is None and EmptyPoint, even when
             // the other side has a match.
-            if (pRight == MyPoint.EmptyPoint || pWrong == MyPoint.EmptyPoint)
+            if (nearestLeft == MyPoint.EmptyPoint || nearestRight == MyPoint.EmptyPoint)
                 return result;
             // On equal distance the right side wins.
-            if (MyPoint.DistanceBetween(pRight, pt) < MyPoint.DistanceBetween(pWrong, pt))
+            if (MyPoint.DistanceBetween(nearestLeft, pt) < MyPoint.DistanceBetween(nearestRight, pt))
             {
                 result.pos = Position.Left;
-                result.Pt = pRight;
+                result.Pt = nearestLeft;
             }
             else
             {
                 result.pos = Position.Right;
-                result.Pt = pWrong;
+                result.Pt = nearestRight;
             }
             return result;
         }
