@@ -190,13 +190,13 @@ namespace ContactAngleMeter.Data
             return result;
         }
 
-        public void RemovePoint(MyPoint newPoint)
+        public void RemovePoint(MyPoint point)
         {
 
-            if (LeftPart.Contains(newPoint))
-                LeftPart.Remove(newPoint);
-            else if (RightPart.Contains(newPoint))
-                RightPart.Remove(newPoint);
+            if (LeftPart.Contains(point))
+                LeftPart.Remove(point);
+            else if (RightPart.Contains(point))
+                RightPart.Remove(point);
 
         }
 
