@@ -7,9 +7,9 @@ namespace ContactAngleMeter.Data
     /// </summary>
     public class LockedEventArgs : System.EventArgs 
     {
-        public LockedEventArgs(bool args)
+        public LockedEventArgs(bool lockedStatus)
         {
-            this.LockedStatus = args;
+            this.LockedStatus = lockedStatus;
         }
         public bool LockedStatus 
         {
