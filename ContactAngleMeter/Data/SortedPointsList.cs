@@ -155,14 +155,14 @@ namespace ContactAngleMeter.Data
                 int whichT = 0;
                 //Find kt from [0...totalLength]
                 for (int nSample = 1; nSample < samples; nSample++)
-                {//Seed code is always 'correct'
+                {
                     //Known Position on spline points for the location in thr newly generated spline
                     //LaTeXit: kt = k(Tmax / numofsamples)    
                     Double kt = nSample * (TotalLength / samples);
                     // Advances to the segment that contains kt. Because kt is always below
                     // TotalLength, the scan stops before the last index. Repeated points make that
                     // segment zero-length.
-                    for (; !(dt[whichT] <= kt && kt < dt[whichT + 1]); whichT++) ; //Empty loop SEED CODE
+                    for (; !(dt[whichT] <= kt && kt < dt[whichT + 1]); whichT++) ; //Empty loop
 
                     int p_1, p0, p1, p2;
                     // At either end the missing neighbours are clamped to the nearest real point,
