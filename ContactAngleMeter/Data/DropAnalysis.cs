@@ -136,10 +136,10 @@ namespace ContactAngleMeter.Data
 
             double maxP = (-1);
             double maxA = (-1);
-            Emgu.CV.Contour<System.Drawing.Point> jump_contour = null;
+            Emgu.CV.Contour<System.Drawing.Point> longest_contour = null;
             Emgu.CV.Contour<System.Drawing.Point> max_contour = null;
             Emgu.CV.Contour<System.Drawing.Point> min_contour = null;
-            Emgu.CV.Contour<System.Drawing.Point> temp_contour = null;
+            Emgu.CV.Contour<System.Drawing.Point> chosen_contour = null;
 
             // This must run after ProcessDrop so iteration starts at the head of the freshly found
             // contour list.
@@ -177,29 +177,29 @@ namespace ContactAngleMeter.Data
                 if (maxP < CurrentContour.Perimeter)
                 {
                     maxP = CurrentContour.Perimeter;
-                    jump_contour = CurrentContour;
+                    longest_contour = CurrentContour;
                 }
             }
             while (Next != null);
 
             // Find matching contour from the three contours obtained by diff techniques
-            if (min_contour != max_contour || min_contour != jump_contour)
+            if (min_contour != max_contour || min_contour != longest_contour)
             {
-                if (jump_contour == max_contour) // The area has been evaluated such that the area of surface does not increase as per the phase of profile evolution.
+                if (longest_contour == max_contour) // The area has been evaluated such that the area of surface does not increase as per the phase of profile evolution.
                 {
-                    temp_contour = max_contour;
+                    chosen_contour = max_contour;
                 }
                 else
                 {
-                    temp_contour = min_contour;
+                    chosen_contour = min_contour;
                 }
             }
             else
             {
-                temp_contour = max_contour;
+                chosen_contour = max_contour;
             }
 
-            List<Point> dropContour = UtilityClass.ContourToListConversion(temp_contour);
+            List<Point> dropContour = UtilityClass.ContourToListConversion(chosen_contour);
 
                 // An empty contour returns early and leaves WorkingDropShape exactly as it was.
                 if (dropContour.Count == 0)
@@ -441,8 +441,7 @@ namespace ContactAngleMeter.Data
                 int i = 0;
                 foreach (MyPoint p in points)
                 {
-                    Point tempPoint= (Point)p;
-                    CurrentPoints[i++] = tempPoint;
+                    CurrentPoints[i++] = p;
                 }
                 // The snake stops after the given number of iterations or once movement falls
                 // below Eps, whichever comes first.
@@ -457,8 +456,7 @@ namespace ContactAngleMeter.Data
                 points.Clear();
                 foreach (Point p in CurrentPoints)
                 {
-                    MyPoint mp = new MyPoint(p);
-                    points.Add(mp);
+                    points.Add(new MyPoint(p));
                 }
             }
         }
