@@ -1280,11 +1280,11 @@ namespace Renvadex.CaptureLib
         }
         /// <summary>
         /// A quick function to pinpoint the property we are interested in using.
-        /// This checks both VIDPROPS and CAMPROPS enums.
+        /// This checks both videoProperties and cameraProperties.
         /// </summary>
         /// <param name="propName">
-        /// The actual property name, taken from the VIDPROPS and CAMPROPS 
-        /// enumerations in the GetVideoControlCapabilities and GetCameraControlCapabilities
+        /// The actual property name, taken from the videoProperties and cameraProperties 
+        /// lists in the GetVideoControlCapabilities and GetCameraControlCapabilities
         /// respectively.
         /// </param>
         /// <returns>
