@@ -193,8 +193,7 @@ namespace ContactAngleMeter.UI
             // so this is the UI path for changing it.
             this.folderBrowserDialog.RootFolder = Environment.SpecialFolder.Desktop;
             this.folderBrowserDialog.SelectedPath = this.DefaultFolder;
-            DialogResult saveDialogResult = folderBrowserDialog.ShowDialog();
-            if (saveDialogResult == DialogResult.OK)
+            if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
             {
                 this.DefaultFolder = folderBrowserDialog.SelectedPath;
             }

@@ -156,9 +156,7 @@ namespace ContactAngleMeter.UI
             folderBrowserDialog.RootFolder = Environment.SpecialFolder.Desktop;
             // Browsing starts from the current folder, and cancelling leaves it unchanged.
             folderBrowserDialog.SelectedPath = this.DefaultFolder;
-            DialogResult result = folderBrowserDialog.ShowDialog();
-
-            if (result == DialogResult.OK)
+            if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
             {
                 DefaultFolder = folderBrowserDialog.SelectedPath;
             }
@@ -176,9 +174,7 @@ namespace ContactAngleMeter.UI
             // colorDialog is shared by all six buttons and its Color is never reset, so it opens
             // on the last colour picked for any of them. Cancel leaves both the colour and the
             // Save button as they were.
-            DialogResult result = colorDialog.ShowDialog();
-
-            if (result == DialogResult.OK)
+            if (colorDialog.ShowDialog() == DialogResult.OK)
             {
                 DropPointColor = colorDialog.Color;
                 saveButton.Enabled = true;
@@ -187,9 +183,7 @@ namespace ContactAngleMeter.UI
 
         private void dropShapeColor_Click(object sender, EventArgs e)
         {
-            DialogResult result = colorDialog.ShowDialog();
-
-            if (result == DialogResult.OK)
+            if (colorDialog.ShowDialog() == DialogResult.OK)
             {
                 DropShapeColor = colorDialog.Color;
                 saveButton.Enabled = true;
@@ -198,9 +192,7 @@ namespace ContactAngleMeter.UI
 
         private void leftAngleColor_Click(object sender, EventArgs e)
         {
-            DialogResult result = colorDialog.ShowDialog();
-
-            if (result == DialogResult.OK)
+            if (colorDialog.ShowDialog() == DialogResult.OK)
             {
                 LeftAngleColor = colorDialog.Color;
                 saveButton.Enabled = true;
@@ -209,9 +201,7 @@ namespace ContactAngleMeter.UI
 
         private void linePointColor_Click(object sender, EventArgs e)
         {
-            DialogResult result = colorDialog.ShowDialog();
-
-            if (result == DialogResult.OK)
+            if (colorDialog.ShowDialog() == DialogResult.OK)
             {
                 LinePointColor = colorDialog.Color;
                 saveButton.Enabled = true;
@@ -220,9 +210,7 @@ namespace ContactAngleMeter.UI
 
         private void surfaceLineColor_Click(object sender, EventArgs e)
         {
-            DialogResult result = colorDialog.ShowDialog();
-
-            if (result == DialogResult.OK)
+            if (colorDialog.ShowDialog() == DialogResult.OK)
             {
                 SurfaceLineColor = colorDialog.Color;
                 saveButton.Enabled = true;
@@ -231,9 +219,7 @@ namespace ContactAngleMeter.UI
 
         private void rightAngleColor_Click(object sender, EventArgs e)
         {
-            DialogResult result = colorDialog.ShowDialog();
-
-            if (result == DialogResult.OK)
+            if (colorDialog.ShowDialog() == DialogResult.OK)
             {
                 RightAngleColor = colorDialog.Color;
                 saveButton.Enabled = true;
