@@ -13,7 +13,7 @@ namespace ContactAngleMeter
     /// </summary>
     public class DrawablePanel : ZoomablePictureBox
     {
-        public new delegate void ModifiedEventHandler(object sender, ModifyingEventArgs e);
+        public delegate void ModifiedEventHandler(object sender, ModifyingEventArgs e);
         public event ModifiedEventHandler OnModifyEvent;
 
         [Browsable(false)]
