@@ -461,7 +461,7 @@ namespace ContactAngleMeter
                         Bitmap m = videoForm.CaptureImage();
                         string fileName = "Renvadex.bmp";
                         string save_folder;
-                        string temp = "";
+                        string description = "";
                         // Timed capture never asks for a name. With prefix "drop" and timer
                         // "00:01:05", the file is "drop_00_01_05.bmp" in the default folder. A
                         // default folder of "none" means My Pictures.
@@ -470,21 +470,21 @@ namespace ContactAngleMeter
                             if (save_folder.Equals("none")) {
                                 save_folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
                             }
-                            temp = videoForm.TimerString;
-                            fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + temp.Replace(":", "_") + ".bmp");
+                            description = videoForm.TimerString;
+                            fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + description.Replace(":", "_") + ".bmp");
                             fileName = ContactAngleMeter.Data.UtilityClass.GetNonExistingFileName(fileName);
                             m.Save(ContactAngleMeter.Data.UtilityClass.GetNonExistingFileName(fileName), System.Drawing.Imaging.ImageFormat.Bmp);
-                            temp = "Taken  +" + temp;
+                            description = "Taken  +" + description;
                         }
                         else {
-                            temp = DateTime.Now.ToString(ContactAngleMeter.Data.UtilityClass.DatePatt);
+                            description = DateTime.Now.ToString(ContactAngleMeter.Data.UtilityClass.DatePatt);
                             // If the dialog is cancelled or the save fails, fileName stays
                             // "Renvadex.bmp" and the description is the bare time text. The image
                             // still opens in a drop window.
                             if (Properties.Settings.Default.ShouldAskEveryTime) {
                                 if (Save(m)) {
                                     fileName = saveFileDialog.FileName;
-                                    temp = " Taken at : " + temp;
+                                    description = " Taken at : " + description;
                                 }
                             }
                             else {
@@ -495,16 +495,16 @@ namespace ContactAngleMeter
                                 // Colons, commas, spaces and slashes all become underscores, so
                                 // "a:b c/d" turns into "a_b_c_d". Colons and slashes are not
                                 // allowed in Windows file names.
-                                fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + temp.Replace(":", "_").Replace(",", "_").Replace(" ","_").Replace("/","_") + ".bmp");
+                                fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + description.Replace(":", "_").Replace(",", "_").Replace(" ","_").Replace("/","_") + ".bmp");
                                 fileName = ContactAngleMeter.Data.UtilityClass.GetNonExistingFileName(fileName);
                                 m.Save(ContactAngleMeter.Data.UtilityClass.GetNonExistingFileName(fileName), System.Drawing.Imaging.ImageFormat.Bmp);
-                                temp = "Taken at : " + temp;
+                                description = "Taken at : " + description;
                             }
                         }
                         // The cursor is restored before OpenImage, so the new window does not open
                         // under a wait cursor.
                         Cursor = Cursors.Default;
-                        OpenImage(m, fileName, temp);
+                        OpenImage(m, fileName, description);
                     }
                 }
                 catch {
@@ -517,12 +517,12 @@ namespace ContactAngleMeter
                     if (videotoimageForm != null) {
                         Bitmap m = videotoimageForm.GetImage();
                         string fileName = "Renvadex.bmp";
-                        string temp = videotoimageForm.CurrentPosition;
+                        string description = videotoimageForm.CurrentPosition;
                         
                         if (Properties.Settings.Default.ShouldAskEveryTime) {
                             if (Save(m)) {
                                 fileName = saveFileDialog.FileName;
-                                temp = " Taken at : " + temp;
+                                description = " Taken at : " + description;
                             }
                         }
                         else {
@@ -530,12 +530,12 @@ namespace ContactAngleMeter
                             if (save_folder.Equals("none")) {
                                 save_folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
                             }
-                            fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + temp.Replace(":", "_").Replace(",", "_").Replace(" ", "_").Replace("/", "_") + ".bmp");
+                            fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + description.Replace(":", "_").Replace(",", "_").Replace(" ", "_").Replace("/", "_") + ".bmp");
                             fileName = ContactAngleMeter.Data.UtilityClass.GetNonExistingFileName(fileName);
                             m.Save(ContactAngleMeter.Data.UtilityClass.GetNonExistingFileName(fileName), System.Drawing.Imaging.ImageFormat.Bmp);
-                            temp = "Taken at : " + temp;
+                            description = "Taken at : " + description;
                         }
-                        OpenImage(m, fileName, temp);
+                        OpenImage(m, fileName, description);
                     }
                 }
                 catch {
