@@ -447,8 +447,8 @@ namespace ContactAngleMeter
                 DropForm child = (DropForm)ActiveMdiChild;
                 // First throws if no entry matches. Every DropForm opened through OpenImage has an
                 // entry until dsf_OnModifyEvent removes it.
-                DropClass form = DropWindows.First(x => { return (x.DropFormObject == child); });
-                Save(form._outImg);
+                DropClass entry = DropWindows.First(x => { return (x.DropFormObject == child); });
+                Save(entry._outImg);
             }
         }
 
@@ -676,12 +676,12 @@ namespace ContactAngleMeter
                 try
                 {
                     DropForm child = (DropForm)ActiveMdiChild;
-                    DropClass form = DropWindows.First(x => { return (x.DropFormObject == child); });
+                    DropClass entry = DropWindows.First(x => { return (x.DropFormObject == child); });
 
                     // The table is bound to DropWindows, so an entry's index in the list is also
                     // its row index. If no entry matches, First throws and the selection is left
                     // unchanged.
-                    int index = DropWindows.IndexOf(form);
+                    int index = DropWindows.IndexOf(entry);
                     for (int i = 0; i < tableForm.Table.Rows.Count; i++)
                     {
                         if (i == index) {
@@ -707,13 +707,13 @@ namespace ContactAngleMeter
                 // Unhooked first, so a later cancel event from the same form no longer reaches
                 // this handler.
                 df.OnModifyEvent -= dsf_OnModifyEvent;
-                DropClass DF = DropWindows.First(x => x.DropFormObject.Equals(df));
-                if (DF != null) {
+                DropClass entry = DropWindows.First(x => x.DropFormObject.Equals(df));
+                if (entry != null) {
                     // Removing the entry raises ListChanged, which updates the Save and
                     // window-arrangement menu items and drops the row from the bound table.
-                    DropWindows.Remove(DF);
-                    DF.Dispose();
-                    DF = null;
+                    DropWindows.Remove(entry);
+                    entry.Dispose();
+                    entry = null;
                     GC.Collect();
                 }
                 tableForm.Invalidate();
