@@ -446,7 +446,7 @@ namespace ContactAngleMeter
             if (ActiveMdiChild is DropForm) {
                 DropForm child = (DropForm)ActiveMdiChild;
                 // First throws if no entry matches. Every DropForm opened through OpenImage has an
-                // entry until dsf_OnModifyEvent removes it.
+                // entry until DropForm_OnModifyEvent removes it.
                 DropClass entry = DropWindows.First(x => { return (x.DropFormObject == child); });
                 Save(entry._outImg);
             }
@@ -699,14 +699,14 @@ namespace ContactAngleMeter
         /// <summary>
         /// Binded events
         /// </summary>
-        private void dsf_OnModifyEvent(object sender, EventArgs e)
+        private void DropForm_OnModifyEvent(object sender, EventArgs e)
         {
             if(e is CancelEventArgs)
             {
                 DropForm df = (DropForm)sender;
                 // Unhooked first, so a later cancel event from the same form no longer reaches
                 // this handler.
-                df.OnModifyEvent -= dsf_OnModifyEvent;
+                df.OnModifyEvent -= DropForm_OnModifyEvent;
                 DropClass entry = DropWindows.First(x => x.DropFormObject.Equals(df));
                 if (entry != null) {
                     // Removing the entry raises ListChanged, which updates the Save and
@@ -902,7 +902,7 @@ namespace ContactAngleMeter
             }
             df.DropFormObject.WindowState = FormWindowState.Maximized;
             df.DropFormObject.SetAutoScrollMargin(5, 5);
-            df.DropFormObject.OnModifyEvent += new DropForm.OnChangeEventHandler(dsf_OnModifyEvent);
+            df.DropFormObject.OnModifyEvent += new DropForm.OnChangeEventHandler(DropForm_OnModifyEvent);
             // MdiParent is set before Show so the window opens inside the main form. The list
             // entry is added last, so its table row appears after the window exists.
             df.DropFormObject.MdiParent = this;
