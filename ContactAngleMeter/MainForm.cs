@@ -1058,17 +1058,17 @@ namespace ContactAngleMeter
 
             var t = new Thread(ShowSplashScreen);
             t.Start();
-            var simulator = new Hardworker();
-            simulator.ProgressChanged += (o, ex) => { _splashForm.UpdateProgress(ex.Progress); };
+            var worker = new Hardworker();
+            worker.ProgressChanged += (o, ex) => { _splashForm.UpdateProgress(ex.Progress); };
 
 			// When all done then do the following
-            simulator.HardWorkDone += (o, ex) =>
+            worker.HardWorkDone += (o, ex) =>
             {
                 _done = true;
                 this.Show();
             };
 
-            simulator.DoHardWork();
+            worker.DoHardWork();
         }
 
         private readonly SplashForm _splashForm;
