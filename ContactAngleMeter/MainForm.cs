@@ -379,8 +379,7 @@ namespace ContactAngleMeter
             try
             {
                 openFileDialog.Filter = "BMP Files (*.bmp)|*.bmp|PNG Files (*.png)|*.png|JPEG Files (*.jpeg)|*.jpeg|JPG Files (*.jpg)|*.jpg";
-                DialogResult dr = openFileDialog.ShowDialog();
-                if (dr == DialogResult.OK)
+                if (openFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     Bitmap m = new System.Drawing.Bitmap(openFileDialog.FileName);
                     // Underscores in the file name become spaces in the description.
@@ -418,8 +417,7 @@ namespace ContactAngleMeter
                 // The form was either disposed above or never created, so the getter reads false
                 // and this always shows it.
                 VideoToImageFormShow = !VideoToImageFormShow;
-                string srcFile = openFileDialog.FileName;
-                videotoimageForm.OpenVideo(srcFile);
+                videotoimageForm.OpenVideo(openFileDialog.FileName);
             }
         }
 
@@ -770,7 +768,7 @@ namespace ContactAngleMeter
                 item.Height = maxHeight;
             }
 
-            int imagewidth = ((DataGridView)sender).Columns[1].Width;
+            int imagewidth = tab.Columns[1].Width;
             foreach (var item in DropWindows) {
                 item.Resize(imagewidth, maxHeight);
             }
@@ -921,8 +919,7 @@ namespace ContactAngleMeter
             saveFileDialog.DefaultExt = "bmp";
             saveFileDialog.ValidateNames = true;
             saveFileDialog.Filter = "Bitmap Image|*.bmp";
-            DialogResult res = saveFileDialog.ShowDialog();
-            if (res == DialogResult.OK)
+            if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
                 try
                 {
