@@ -379,8 +379,7 @@ namespace ContactAngleMeter
             try
             {
                 openFileDialog.Filter = "BMP Files (*.bmp)|*.bmp|PNG Files (*.png)|*.png|JPEG Files (*.jpeg)|*.jpeg|JPG Files (*.jpg)|*.jpg";
-                DialogResult dr = openFileDialog.ShowDialog();
-                if (dr == DialogResult.OK)
+                if (openFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     Bitmap m = new System.Drawing.Bitmap(openFileDialog.FileName);
                     // Underscores in the file name become spaces in the description.
@@ -418,8 +417,7 @@ namespace ContactAngleMeter
                 // The form was either disposed above or never created, so the getter reads false
                 // and this always shows it.
                 VideoToImageFormShow = !VideoToImageFormShow;
-                string srcFile = openFileDialog.FileName;
-                videotoimageForm.OpenVideo(srcFile);
+                videotoimageForm.OpenVideo(openFileDialog.FileName);
             }
         }
 
@@ -446,9 +444,9 @@ namespace ContactAngleMeter
             if (ActiveMdiChild is DropForm) {
                 DropForm child = (DropForm)ActiveMdiChild;
                 // First throws if no entry matches. Every DropForm opened through OpenImage has an
-                // entry until dsf_OnModifyEvent removes it.
-                DropClass form = DropWindows.First(x => { return (x.DropFormObject == child); });
-                Save(form._outImg);
+                // entry until DropForm_OnModifyEvent removes it.
+                DropClass entry = DropWindows.First(x => { return (x.DropFormObject == child); });
+                Save(entry._outImg);
             }
         }
 
@@ -461,7 +459,7 @@ namespace ContactAngleMeter
                         Bitmap m = videoForm.CaptureImage();
                         string fileName = "Renvadex.bmp";
                         string save_folder;
-                        string temp = "";
+                        string description = "";
                         // Timed capture never asks for a name. With prefix "drop" and timer
                         // "00:01:05", the file is "drop_00_01_05.bmp" in the default folder. A
                         // default folder of "none" means My Pictures.
@@ -470,21 +468,21 @@ namespace ContactAngleMeter
                             if (save_folder.Equals("none")) {
                                 save_folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
                             }
-                            temp = videoForm.TimerString;
-                            fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + temp.Replace(":", "_") + ".bmp");
+                            description = videoForm.TimerString;
+                            fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + description.Replace(":", "_") + ".bmp");
                             fileName = ContactAngleMeter.Data.UtilityClass.GetNonExistingFileName(fileName);
                             m.Save(ContactAngleMeter.Data.UtilityClass.GetNonExistingFileName(fileName), System.Drawing.Imaging.ImageFormat.Bmp);
-                            temp = "Taken  +" + temp;
+                            description = "Taken  +" + description;
                         }
                         else {
-                            temp = DateTime.Now.ToString(ContactAngleMeter.Data.UtilityClass.DatePatt);
+                            description = DateTime.Now.ToString(ContactAngleMeter.Data.UtilityClass.DatePatt);
                             // If the dialog is cancelled or the save fails, fileName stays
                             // "Renvadex.bmp" and the description is the bare time text. The image
                             // still opens in a drop window.
                             if (Properties.Settings.Default.ShouldAskEveryTime) {
                                 if (Save(m)) {
                                     fileName = saveFileDialog.FileName;
-                                    temp = " Taken at : " + temp;
+                                    description = " Taken at : " + description;
                                 }
                             }
                             else {
@@ -495,16 +493,16 @@ namespace ContactAngleMeter
                                 // Colons, commas, spaces and slashes all become underscores, so
                                 // "a:b c/d" turns into "a_b_c_d". Colons and slashes are not
                                 // allowed in Windows file names.
-                                fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + temp.Replace(":", "_").Replace(",", "_").Replace(" ","_").Replace("/","_") + ".bmp");
+                                fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + description.Replace(":", "_").Replace(",", "_").Replace(" ","_").Replace("/","_") + ".bmp");
                                 fileName = ContactAngleMeter.Data.UtilityClass.GetNonExistingFileName(fileName);
                                 m.Save(ContactAngleMeter.Data.UtilityClass.GetNonExistingFileName(fileName), System.Drawing.Imaging.ImageFormat.Bmp);
-                                temp = "Taken at : " + temp;
+                                description = "Taken at : " + description;
                             }
                         }
                         // The cursor is restored before OpenImage, so the new window does not open
                         // under a wait cursor.
                         Cursor = Cursors.Default;
-                        OpenImage(m, fileName, temp);
+                        OpenImage(m, fileName, description);
                     }
                 }
                 catch {
@@ -517,12 +515,12 @@ namespace ContactAngleMeter
                     if (videotoimageForm != null) {
                         Bitmap m = videotoimageForm.GetImage();
                         string fileName = "Renvadex.bmp";
-                        string temp = videotoimageForm.CurrentPosition;
+                        string description = videotoimageForm.CurrentPosition;
                         
                         if (Properties.Settings.Default.ShouldAskEveryTime) {
                             if (Save(m)) {
                                 fileName = saveFileDialog.FileName;
-                                temp = " Taken at : " + temp;
+                                description = " Taken at : " + description;
                             }
                         }
                         else {
@@ -530,12 +528,12 @@ namespace ContactAngleMeter
                             if (save_folder.Equals("none")) {
                                 save_folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
                             }
-                            fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + temp.Replace(":", "_").Replace(",", "_").Replace(" ", "_").Replace("/", "_") + ".bmp");
+                            fileName = Path.Combine(save_folder, Properties.Settings.Default.DefaultFilePrefix + "_" + description.Replace(":", "_").Replace(",", "_").Replace(" ", "_").Replace("/", "_") + ".bmp");
                             fileName = ContactAngleMeter.Data.UtilityClass.GetNonExistingFileName(fileName);
                             m.Save(ContactAngleMeter.Data.UtilityClass.GetNonExistingFileName(fileName), System.Drawing.Imaging.ImageFormat.Bmp);
-                            temp = "Taken at : " + temp;
+                            description = "Taken at : " + description;
                         }
-                        OpenImage(m, fileName, temp);
+                        OpenImage(m, fileName, description);
                     }
                 }
                 catch {
@@ -676,12 +674,12 @@ namespace ContactAngleMeter
                 try
                 {
                     DropForm child = (DropForm)ActiveMdiChild;
-                    DropClass form = DropWindows.First(x => { return (x.DropFormObject == child); });
+                    DropClass entry = DropWindows.First(x => { return (x.DropFormObject == child); });
 
                     // The table is bound to DropWindows, so an entry's index in the list is also
                     // its row index. If no entry matches, First throws and the selection is left
                     // unchanged.
-                    int index = DropWindows.IndexOf(form);
+                    int index = DropWindows.IndexOf(entry);
                     for (int i = 0; i < tableForm.Table.Rows.Count; i++)
                     {
                         if (i == index) {
@@ -699,21 +697,21 @@ namespace ContactAngleMeter
         /// <summary>
         /// Binded events
         /// </summary>
-        private void dsf_OnModifyEvent(object sender, EventArgs e)
+        private void DropForm_OnModifyEvent(object sender, EventArgs e)
         {
             if(e is CancelEventArgs)
             {
                 DropForm df = (DropForm)sender;
                 // Unhooked first, so a later cancel event from the same form no longer reaches
                 // this handler.
-                df.OnModifyEvent -= dsf_OnModifyEvent;
-                DropClass DF = DropWindows.First(x => x.DropFormObject.Equals(df));
-                if (DF != null) {
+                df.OnModifyEvent -= DropForm_OnModifyEvent;
+                DropClass entry = DropWindows.First(x => x.DropFormObject.Equals(df));
+                if (entry != null) {
                     // Removing the entry raises ListChanged, which updates the Save and
                     // window-arrangement menu items and drops the row from the bound table.
-                    DropWindows.Remove(DF);
-                    DF.Dispose();
-                    DF = null;
+                    DropWindows.Remove(entry);
+                    entry.Dispose();
+                    entry = null;
                     GC.Collect();
                 }
                 tableForm.Invalidate();
@@ -770,7 +768,7 @@ namespace ContactAngleMeter
                 item.Height = maxHeight;
             }
 
-            int imagewidth = ((DataGridView)sender).Columns[1].Width;
+            int imagewidth = tab.Columns[1].Width;
             foreach (var item in DropWindows) {
                 item.Resize(imagewidth, maxHeight);
             }
@@ -902,7 +900,7 @@ namespace ContactAngleMeter
             }
             df.DropFormObject.WindowState = FormWindowState.Maximized;
             df.DropFormObject.SetAutoScrollMargin(5, 5);
-            df.DropFormObject.OnModifyEvent += new DropForm.OnChangeEventHandler(dsf_OnModifyEvent);
+            df.DropFormObject.OnModifyEvent += new DropForm.OnChangeEventHandler(DropForm_OnModifyEvent);
             // MdiParent is set before Show so the window opens inside the main form. The list
             // entry is added last, so its table row appears after the window exists.
             df.DropFormObject.MdiParent = this;
@@ -921,8 +919,7 @@ namespace ContactAngleMeter
             saveFileDialog.DefaultExt = "bmp";
             saveFileDialog.ValidateNames = true;
             saveFileDialog.Filter = "Bitmap Image|*.bmp";
-            DialogResult res = saveFileDialog.ShowDialog();
-            if (res == DialogResult.OK)
+            if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
                 try
                 {
@@ -1058,17 +1055,17 @@ namespace ContactAngleMeter
 
             var t = new Thread(ShowSplashScreen);
             t.Start();
-            var simulator = new Hardworker();
-            simulator.ProgressChanged += (o, ex) => { _splashForm.UpdateProgress(ex.Progress); };
+            var worker = new Hardworker();
+            worker.ProgressChanged += (o, ex) => { _splashForm.UpdateProgress(ex.Progress); };
 
 			// When all done then do the following
-            simulator.HardWorkDone += (o, ex) =>
+            worker.HardWorkDone += (o, ex) =>
             {
                 _done = true;
                 this.Show();
             };
 
-            simulator.DoHardWork();
+            worker.DoHardWork();
         }
 
         private readonly SplashForm _splashForm;
